@@ -1,0 +1,258 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The hashes are computed once when the class is first used, so callers pass ints to the Animator
+/// instead of hashing strings on every call.
+/// </summary>
+public static class AnimatorConsts
+{
+    /// <summary>
+    /// The values are numbered by their order, so inserting one in the middle renumbers everything
+    /// after it. That matters for any serialized field that stores this enum as an int.
+    /// </summary>
+    public enum AnimatorParameterName
+    {
+        Attack,
+        Fire,
+        Die,
+        Spawn,
+        TeleportIn,
+        BallEnter,
+        BallExit,
+        BurrowEnter,
+        BurrowExit,
+        Play,
+        Ascend,
+        Descend,
+        Destroyed,
+        Sink,
+        In,
+        Out,
+        Smash,
+        SmashCrack1,
+        SmashCrack2,
+        SmashCrack3,
+        PavementLift,
+        PavementToss,
+        Pickedup,
+        MonstersWon,
+        ArmyWon,
+        RoundStartMonster,
+        RoundStartArmy,
+        ForceEmpty,
+        PreTeleportIn,
+        ShootFlak,
+        ShowNarratorPopup,
+        CloseNarratorPopup,
+        /// <summary>
+        /// The Handpointer values hash strings prefixed with "Play", not their own names.
+        /// StopHandpointerClick has no prefix.
+        /// </summary>
+        HandpointerClick,
+        StopHandpointerClick,
+        HandpointerSwipeLeft,
+        HandpointerSwipeRight, 
+        HandpointerClickAndHold,
+        CardIn,
+        CardOut,
+        SummaryIn,
+        SummaryOut,
+        /// <summary>
+        /// This is hashed from "SlideInScroreScreenTops". The string must match the Animator
+        /// parameter name exactly, or the hash finds nothing.
+        /// </summary>
+        SlideInScoreTopLists,
+        BumpWinnerLogo,
+        /// <summary>
+        /// This is hashed from "ResetScreen", not from its own name.
+        /// </summary>
+        ResetRoundEndScreen,
+        Movement,
+        IsShooting,
+        SwipeSideToggle, 
+        /// <summary>
+        /// This hashes the same string, "ShowChests", as ShowChests, so both values produce the
+        /// same hash.
+        /// </summary>
+        ShowRewardedChests,
+        Spit,
+        Rage,
+        HumanInfestation,
+        Opened,
+        SummaryOpened,
+        ForceClosed,
+        ShowChests,
+        Armor,
+        SupressMovement,
+        ShowStars,
+        ShowRewards,
+        ShowRewardsAfterStars,
+        BumpCurrencyIcon,
+        ShowLeveledUpPoup,
+        Hide,
+        Show,
+        Idle,
+        MonsterOccupying,
+        ArmyOccupying,
+        IsCrawlBall,
+        ResetMutation,
+        ShowUpgradedScreen,
+        HideUpgradedScreen,
+        IsTargetDetected,
+        ChangeProgressBarColorToBlue,
+        TacticalNuke,
+        IsNukeFlipOver,
+        ShowLeaderboards,
+        RewardsDelayPassed,
+        RewardsModelApplied,
+        /// <summary>
+        /// These three are hashed from "LeftGo", "RightGo" and "StopGo".
+        /// </summary>
+        LeftGoIndicator,
+        RightGoIndicator,
+        StopGoIndicators,
+        DisplayRewardedItem, 
+        ResetRewardItem,
+        ResetScoreScreenState,
+        CallToAction,
+        FromLeaderboardsToHold,
+        FromLeaderboardsHoldToRewards,
+        FromRewardsHoldToLeaderboards,
+        Shock,
+        Victory1Star,
+        Defeat1Star,
+        Victory2Star,
+        OpenNextLow,
+        OpenNextMiddle,
+        OpenNextHigh,
+        Defeat2Star,
+        Defeat,
+        Victory,
+        OneStar,
+        TwoStar,
+        ThreeStar,
+        Jump,
+        InCycle,
+        OutCycle,
+    }
+    
+    /// <summary>
+    /// Each enum value needs its own entry here. Indexing with a value that has no entry throws
+    /// KeyNotFoundException, and a key listed twice throws while the class initializes, which makes
+    /// the whole class unusable. A lookup only reaches an Animator parameter if the string matches
+    /// the parameter name in the controller.
+    /// </summary>
+    public static Dictionary<AnimatorParameterName, int> AnimatorParameterHashes = new Dictionary<AnimatorParameterName, int>()
+    {
+        {AnimatorParameterName.Attack, Animator.StringToHash("Attack")},
+        {AnimatorParameterName.Fire, Animator.StringToHash("Fire")},
+        {AnimatorParameterName.Die, Animator.StringToHash("Die")},
+        {AnimatorParameterName.Spawn, Animator.StringToHash("Spawn")},
+        {AnimatorParameterName.TeleportIn, Animator.StringToHash("TeleportIn")},
+        {AnimatorParameterName.BallEnter, Animator.StringToHash("BallEnter")},
+        {AnimatorParameterName.BallExit, Animator.StringToHash("BallExit")},
+        {AnimatorParameterName.BurrowEnter, Animator.StringToHash("BurrowEnter")},
+        {AnimatorParameterName.BurrowExit, Animator.StringToHash("BurrowExit")},
+        {AnimatorParameterName.Play, Animator.StringToHash("Play")},
+        {AnimatorParameterName.Ascend, Animator.StringToHash("Ascend")},
+        {AnimatorParameterName.Descend, Animator.StringToHash("Descend")},
+        {AnimatorParameterName.Destroyed, Animator.StringToHash("Destroyed")},
+        {AnimatorParameterName.Sink, Animator.StringToHash("Sink")},
+        {AnimatorParameterName.In, Animator.StringToHash("In")},
+        {AnimatorParameterName.Out, Animator.StringToHash("Out")},
+        {AnimatorParameterName.Smash, Animator.StringToHash("Smash")},
+        {AnimatorParameterName.SmashCrack1, Animator.StringToHash("SmashCrack1")},
+        {AnimatorParameterName.SmashCrack2, Animator.StringToHash("SmashCrack2")},
+        {AnimatorParameterName.SmashCrack3, Animator.StringToHash("SmashCrack3")},
+        {AnimatorParameterName.PavementLift, Animator.StringToHash("PavementLift")},
+        {AnimatorParameterName.PavementToss, Animator.StringToHash("PavementToss")},
+        {AnimatorParameterName.Pickedup, Animator.StringToHash("Pickedup")},
+        {AnimatorParameterName.MonstersWon, Animator.StringToHash("MonstersWon")},
+        {AnimatorParameterName.ArmyWon, Animator.StringToHash("ArmyWon")},
+        {AnimatorParameterName.RoundStartMonster, Animator.StringToHash("RoundStartMonster")},
+        {AnimatorParameterName.RoundStartArmy, Animator.StringToHash("RoundStartArmy")},
+        {AnimatorParameterName.ForceEmpty, Animator.StringToHash("ForceEmpty")},
+        {AnimatorParameterName.PreTeleportIn, Animator.StringToHash("PreTeleportIn")},
+        {AnimatorParameterName.ShootFlak, Animator.StringToHash("ShootFlak")},
+        {AnimatorParameterName.ShowNarratorPopup, Animator.StringToHash("ShowNarratorPopup")},
+        {AnimatorParameterName.CloseNarratorPopup, Animator.StringToHash("CloseNarratorPopup")},
+        {AnimatorParameterName.HandpointerClick, Animator.StringToHash("PlayHandpointerClick")},
+        {AnimatorParameterName.HandpointerClickAndHold, Animator.StringToHash("PlayHandpointerClickAndHold")},
+        {AnimatorParameterName.HandpointerSwipeLeft, Animator.StringToHash("PlayHandpointerSwipeLeft")}, 
+        {AnimatorParameterName.HandpointerSwipeRight, Animator.StringToHash("PlayHandpointerSwipeRight")},
+        {AnimatorParameterName.StopHandpointerClick, Animator.StringToHash("StopHandpointerClick")},
+        {AnimatorParameterName.CardIn, Animator.StringToHash("CardIn")},
+        {AnimatorParameterName.CardOut, Animator.StringToHash("CardOut")},
+        {AnimatorParameterName.SummaryIn, Animator.StringToHash("SummaryIn")},
+        {AnimatorParameterName.SlideInScoreTopLists, Animator.StringToHash("SlideInScroreScreenTops")},
+        {AnimatorParameterName.BumpWinnerLogo, Animator.StringToHash("BumpWinnerLogo")},
+        {AnimatorParameterName.ResetRoundEndScreen, Animator.StringToHash("ResetScreen")},
+        {AnimatorParameterName.SummaryOut, Animator.StringToHash("SummaryOut")},
+        {AnimatorParameterName.Movement, Animator.StringToHash("Movement")},
+        {AnimatorParameterName.IsShooting, Animator.StringToHash("IsShooting")},
+        {AnimatorParameterName.SwipeSideToggle, Animator.StringToHash("SwipeSideToggle")},
+        {AnimatorParameterName.ShowRewardedChests, Animator.StringToHash("ShowChests")},
+        {AnimatorParameterName.Spit, Animator.StringToHash("Spit")},
+        {AnimatorParameterName.Rage, Animator.StringToHash("Rage")},
+        {AnimatorParameterName.Shock, Animator.StringToHash("Shock")},
+        {AnimatorParameterName.HumanInfestation, Animator.StringToHash("HumanInfestation")},
+        {AnimatorParameterName.Opened, Animator.StringToHash("Opened")},
+        {AnimatorParameterName.SummaryOpened, Animator.StringToHash("SummaryOpened")},
+        {AnimatorParameterName.ForceClosed, Animator.StringToHash("ForceClosed")},
+        {AnimatorParameterName.ShowChests, Animator.StringToHash("ShowChests")},
+        {AnimatorParameterName.ShowStars, Animator.StringToHash("ShowStars")},
+        {AnimatorParameterName.SupressMovement, Animator.StringToHash("SupressMovement")},
+        {AnimatorParameterName.BumpCurrencyIcon, Animator.StringToHash("BumpCurrencyIcon")},
+        {AnimatorParameterName.MonsterOccupying, Animator.StringToHash("MonsterOccupying")},
+        {AnimatorParameterName.ArmyOccupying, Animator.StringToHash("ArmyOccupying")},
+        {AnimatorParameterName.Idle, Animator.StringToHash("Idle")},
+        {AnimatorParameterName.ShowLeveledUpPoup, Animator.StringToHash("ShowLeveledUpPoup")},
+        {AnimatorParameterName.Armor, Animator.StringToHash("Armor")},
+        {AnimatorParameterName.ShowRewards, Animator.StringToHash("ShowRewards")},
+        {AnimatorParameterName.ShowRewardsAfterStars, Animator.StringToHash("ShowRewardsAfterStars")},
+        {AnimatorParameterName.Hide, Animator.StringToHash("Hide")},
+        {AnimatorParameterName.Show, Animator.StringToHash("Show")},
+        {AnimatorParameterName.ShowUpgradedScreen, Animator.StringToHash("ShowUpgradedScreen")},
+        {AnimatorParameterName.IsCrawlBall, Animator.StringToHash("IsCrawlBall")},
+        {AnimatorParameterName.ResetMutation, Animator.StringToHash("ResetMutation")},
+        {AnimatorParameterName.HideUpgradedScreen, Animator.StringToHash("HideUpgradedScreen")},
+        {AnimatorParameterName.IsTargetDetected, Animator.StringToHash("IsTargetDetected")},
+        {AnimatorParameterName.ChangeProgressBarColorToBlue, Animator.StringToHash("ChangeProgressBarColorToBlue")},
+        {AnimatorParameterName.TacticalNuke, Animator.StringToHash("TacticalNuke")},
+        {AnimatorParameterName.IsNukeFlipOver, Animator.StringToHash("IsNukeFlipOver")},
+        {AnimatorParameterName.ShowLeaderboards, Animator.StringToHash("ShowLeaderboards")},
+        {AnimatorParameterName.RewardsDelayPassed, Animator.StringToHash("RewardsDelayPassed")},
+        {AnimatorParameterName.RewardsModelApplied, Animator.StringToHash("RewardsModelApplied")},
+        {AnimatorParameterName.LeftGoIndicator, Animator.StringToHash("LeftGo")},
+        {AnimatorParameterName.RightGoIndicator, Animator.StringToHash("RightGo")},
+        {AnimatorParameterName.StopGoIndicators, Animator.StringToHash("StopGo")},
+        {AnimatorParameterName.DisplayRewardedItem, Animator.StringToHash("DisplayRewardedItem")},
+        {AnimatorParameterName.ResetRewardItem, Animator.StringToHash("ResetRewardItem")},
+        {AnimatorParameterName.ResetScoreScreenState, Animator.StringToHash("ResetScoreScreenState")},
+        {AnimatorParameterName.CallToAction, Animator.StringToHash("CallToAction")},
+        {AnimatorParameterName.FromLeaderboardsToHold, Animator.StringToHash("FromLeaderboardsToHold")},
+        {AnimatorParameterName.FromLeaderboardsHoldToRewards, Animator.StringToHash("FromLeaderboardsHoldToRewards")},
+        {AnimatorParameterName.FromRewardsHoldToLeaderboards, Animator.StringToHash("FromRewardsHoldToLeaderboards")},
+        {AnimatorParameterName.Victory1Star, Animator.StringToHash("Victory1Star")},
+        {AnimatorParameterName.Defeat1Star, Animator.StringToHash("Defeat1Star")},
+        {AnimatorParameterName.Victory2Star, Animator.StringToHash("Victory2Star")},
+        {AnimatorParameterName.OpenNextLow, Animator.StringToHash("OpenNextLow")},
+        {AnimatorParameterName.OpenNextMiddle, Animator.StringToHash("OpenNextMiddle")},
+        {AnimatorParameterName.OpenNextHigh, Animator.StringToHash("OpenNextHigh")},
+        {AnimatorParameterName.Defeat2Star, Animator.StringToHash("Defeat2Star")},
+        {AnimatorParameterName.Defeat, Animator.StringToHash("Defeat")},
+        {AnimatorParameterName.Victory, Animator.StringToHash("Victory")},
+        {AnimatorParameterName.OneStar, Animator.StringToHash("OneStar")},
+        {AnimatorParameterName.TwoStar, Animator.StringToHash("TwoStar")},
+        {AnimatorParameterName.ThreeStar, Animator.StringToHash("ThreeStar")},
+        {AnimatorParameterName.Jump, Animator.StringToHash("Jump")},
+        {AnimatorParameterName.InCycle, Animator.StringToHash("InCycle")},
+        {AnimatorParameterName.OutCycle, Animator.StringToHash("OutCycle")},
+    };
+
+    /// <summary>
+    /// An Animator speed of 1 plays clips at their normal rate.
+    /// </summary>
+    public const float DEFAULT_ANIMATOR_SPEED = 1;
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Soomla.Traceback;
+
+namespace Soomla.Traceback
+{
+	[System.Serializable]
+	public class ObjectDictionary : UnityDictionary<string>
+	{
+		public List<ObjectKvp> values;
+
+		/// <summary>
+		/// The getter builds a new list on every read, so changes to the returned list are not
+		/// stored; a null values list becomes empty first.
+		/// </summary>
+		protected override List<UnityKeyValuePair<string, string>> KeyValuePairs
+		{
+			get
+			{
+				if (this.values == null)
+				{
+					this.values = new List<ObjectKvp>();
+				}
+				List<UnityKeyValuePair<string, string>> list = new List<UnityKeyValuePair<string, string>>();
+				foreach (ObjectKvp objectKvp in this.values)
+				{
+					list.Add(this.ConvertOkvp(objectKvp));
+				}
+				return list;
+			}
+			set
+			{
+				if (value == null)
+				{
+					this.values = new List<ObjectKvp>();
+				}
+				else
+				{
+					foreach (UnityKeyValuePair<string, string> keyValuePair in value)
+					{
+						this.values.Add(this.ConvertUkvp(keyValuePair));
+					}
+				}
+			}
+		}
+
+		public ObjectKvp ConvertUkvp(UnityKeyValuePair<string, string> ukvp)
+		{
+			return new ObjectKvp(ukvp.Key, ukvp.Value);
+		}
+
+		public UnityKeyValuePair<string, string> ConvertOkvp(ObjectKvp okvp)
+		{
+			return new UnityKeyValuePair<string, string>(okvp.Key, okvp.Value);
+		}
+
+		protected override void SetKeyValuePair(string k, string v)
+		{
+			// Keys match by string equality; a null value removes an existing entry, otherwise the
+			// entry is replaced at the same index.
+			int num = this.values.FindIndex((ObjectKvp x) => x.Key == k);
+			if (num != -1)
+			{
+				if (v != null)
+				{
+					this.values[num] = new ObjectKvp(k, v);
+				}
+				else
+				{
+					this.values.RemoveAt(num);
+				}
+			}
+			else
+			{
+				this.values.Add(new ObjectKvp(k, v));
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Soomla.Traceback;
+
+namespace Soomla.Traceback {
+	/// <summary>
+	/// Declares no members.
+	/// </summary>
+	public class SoomlaTracebackManifestTools {
+	}
+}
