@@ -31,7 +31,7 @@ public class Booster : Tile
     {
     }
 
-    public void ExploseNow(Action onComplete)
+    public void ExploseNow(Action onComplete = null)
     {
         if (effect != null)
         {

@@ -73,7 +73,7 @@ public class ClawHolder : MonoBehaviour
         });
     }
 
-    public void ShowLightAt(float x, float speed)
+    public void ShowLightAt(float x, float speed = 0.15f)
     {
         _light.transform.DOLocalMoveX(x, speed);
     }

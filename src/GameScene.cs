@@ -388,7 +388,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                     _claw.MoveToY(_tileHold.transform.position.y + (_sizeSpriteTile.y / 2f), 0.15f, () =>
                     {
                         _tileHold.transform.parent = _claw.transform;
-                        _ = _claw.ReturnToTop(0.1f, () =>
+                        _claw.ReturnToTop(0.1f, () =>
                           {
                               _claw.ShowLight(false);
                               CheckTilePulled();
@@ -1807,7 +1807,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             tile = GetColorTile(colorType);
         }
         tile.Coordinate = new Vector2Int(coordinate.x, Size.y - 1);
-        tile.Move(GetPositionTileByCoordinate(tile.Coordinate));
+        tile.Move(GetPositionTileByCoordinate(tile.Coordinate), 0);
         tile.transform.localScale = _sizeScaleTile;
 
         row.Add(tile);
@@ -1923,7 +1923,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     }
     void ReturnToLooby()
     {
-        _ = _claw.HideClaw(0.5f);
+        _claw.HideClaw(0.5f);
         _gameUi.SetUIMode(UIMode.Lobby);
         if (TutorialManager.Instance.IsTutorialOn)
         {
@@ -2053,7 +2053,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         _gotEgg = true;
 
         // Basic eggs found at depth 100 or below raise the streak; any other egg resets it.
-        if (temp.EggType < EggType.Egg3 && _depth >= 100)
+        if (temp.EggType < EggType.Rare && _depth >= 100)
         {
             int eggsBasic = PlayerPrefs.GetInt("EggBasic");
             PlayerPrefs.SetInt("EggBasic", eggsBasic + 1);

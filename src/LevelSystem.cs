@@ -128,8 +128,8 @@ public class LevelSystem : MonoBehaviour
     {
         Debug.Log("ShowLevelUp " + GameUtils.GetTimeEffect(_levelUpStar.GetComponent<Animator>()));
 
-        // The popup is shown only in Lobby or Start; in any other state it is skipped, not queued.
-        if(GameScene.State == GameState.Lobby || GameScene.State == GameState.Start)
+        // The popup is shown only in the lobby (Start); in any other state it is skipped, not queued.
+        if(GameScene.State == GameState.Start)
         {
             _baseScene.OpenPopup<LevelUpPopup>("Popups/LevelUpPopup", null, true);
         } else {

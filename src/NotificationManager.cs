@@ -34,7 +34,7 @@ public static class NotificationManager
         UnityEngine.SceneManagement.SceneManager.activeSceneChanged += OnSceneManagerActiveSceneChanged;
         UTNotifications.Manager.Instance.OnNotificationClicked += OnNotificationClicked;
         UTNotifications.Manager.Instance.Initialize(true);
-        DalbeNia.HelperGameObject.ApplicationPause += OnApplicationPause;
+        MideRel.Utils.DalbeNia.HelperGameObject.ApplicationPause += OnApplicationPause;
     }
 
 

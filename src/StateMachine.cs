@@ -49,6 +49,16 @@ public class StateMachine<TAgent, TBehavior>
     }
 
     /// <summary>
+    /// Makes the state registered for behavior current; an unregistered one leaves no current
+    /// state.
+    /// </summary>
+    public void ChangeState(TBehavior behavior)
+    {
+        CurrentStateType = behavior;
+        ChangeState(ref _currentState, FindStateByBehavior(behavior));
+    }
+
+    /// <summary>
     /// The old state exits before the new one enters, so Exit always sees the previous state still
     /// assigned.
     /// </summary>

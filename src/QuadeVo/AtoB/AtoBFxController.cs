@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Game.Core;
-using Game.Gameplay;
 
 namespace QuadeVo.AtoB
 {

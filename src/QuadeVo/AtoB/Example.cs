@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using Sirenix.Utilities;
 
 namespace QuadeVo.AtoB
 {

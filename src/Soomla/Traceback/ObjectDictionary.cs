@@ -8,7 +8,7 @@ namespace Soomla.Traceback
 	[System.Serializable]
 	public class ObjectDictionary : UnityDictionary<string>
 	{
-		public List<ObjectKvp> values;
+		public List<ObjectKvp> values = new List<ObjectKvp>();
 
 		/// <summary>
 		/// The getter builds a new list on every read, so changes to the returned list are not

@@ -20,7 +20,7 @@ namespace Soomla.Traceback
 		public static GUIContent EmptyContent = new GUIContent("");
 		
 		[SerializeField]
-		public ObjectDictionary TracebackSettings;
+		public ObjectDictionary TracebackSettings = new ObjectDictionary();
 
 		public static JSONObject versionJson;
 		public static WWW www;

@@ -1,7 +1,6 @@
 // SYSTEM
 using System.Text;
 // PROJECT
-using CalbeZo.Utils.Extension;
 // UNITY
 using UnityEngine;
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using MideRel.Utils.DalbeNia;
 using RSG;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 namespace Assets.Scripts.Utils
 {

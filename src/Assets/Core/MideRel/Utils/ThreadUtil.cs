@@ -31,7 +31,7 @@ namespace Assets.Core.MideRel.Utils
         {
             // The subscription is made on first use of ThreadUtil, so queued actions run only once
             // the helper object exists.
-            JBMonoHelper.HelperGameObject.OnUpdateFrame += OnUpdateFrame;
+            global::MideRel.Utils.DalbeNia.HelperGameObject.OnUpdateFrame += OnUpdateFrame;
         }
         
         private static void OnUpdateFrame()

@@ -39,7 +39,7 @@ namespace Assets.Core.MideRel.Utils
                 throw new Exception("Attempted to run threaded task while it's already running.");
 
             // StartCoroutine is a Unity call, so Run must be called from the main thread.
-            _coroutine = global::MideRel.Utils.JBMonoHelper.HelperGameObject.StartCoroutine(RunInternal(promise, timeout));
+            _coroutine = global::MideRel.Utils.DalbeNia.HelperGameObject.StartCoroutine(RunInternal(promise, timeout));
         }
 
         private System.Collections.IEnumerator RunInternal(Promise<T> promise, float timeout)

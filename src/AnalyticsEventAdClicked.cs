@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+public class AnalyticsEventAdClicked : AnalyticsEventBase
+{
+    public string adType;
+    public int adNumber;
+    public override string EventName { get { return AnalyticsEventTypes.AdClicked; } }
+
+    public override Dictionary<string, object> Data
+    {
+        get
+        {
+            var result = base.Data;
+            result.Add("Ad_Type", adType);
+            result.Add("Ad_Number", adNumber);
+            return result;
+        }
+    }
+}
