@@ -19,7 +19,7 @@ public static class Popups
         Reg<OutOfEnergyPopup>(popup =>
         {
             New<Button>(popup, "_rvButton");
-            Button(popup, "_payButton", popup, "OnClickPayForEnergy");
+            Button(popup, "_payButton", "OnClickPayForEnergy");
             New<Button>(popup, "_getMoreButton");
             var ui = New<EnergyUi>(popup, "_ui");
             New<Image>(ui, "_energyFill");
@@ -27,7 +27,7 @@ public static class Popups
             New<Text>(ui, "_timerText");
             New<Text>(popup, "_coinsText");
             New<Text>(popup, "_energyText");
-            Button("OnClickExit", popup.transform, popup, "OnClickExit");
+            Call("OnClickExit", popup);
         });
         Reg<ChestPopup>(popup =>
         {
@@ -35,12 +35,12 @@ public static class Popups
             New<Button>(popup, "_rvButton");
             New<Image>(popup, "_item");
             Set(popup, "_chests", Sprites<ChestType>());
-            Button("Collect", popup.transform, popup, "Collect");
+            Call("Collect", popup);
         });
         Reg<CompletePopup>(popup =>
         {
-            Button(popup, "_tutorialButton", popup, "OnClickExit");
-            Button(popup, "_continueButton", popup, "OnClickContinue");
+            Button(popup, "_tutorialButton", "OnClickExit");
+            Button(popup, "_continueButton", "OnClickContinue");
             New<Text>(popup, "_depthText");
             New<Text>(popup, "_energyText");
             Set(popup, "_continueEnableAt", 1);
@@ -49,7 +49,7 @@ public static class Popups
             New<Image>(popup, "_newRecordImage");
             New<ParticleSystem>(popup, "_confettie");
             New<Text>(popup, "_priceToContinue");
-            Button("OnClickExit", popup.transform, popup, "OnClickExit");
+            Call("OnClickExit", popup);
         });
         Reg<FailedPopup>(popup =>
         {
@@ -60,20 +60,20 @@ public static class Popups
         });
         Reg<SlotPopup>(popup =>
         {
-            Button(popup, "_hatchButton", popup, "OnClickHatch");
-            Button(popup, "_dropButton", popup, "OnClickDrop");
-            Button(popup, "_speedUpButton", popup, "OnClickSpeedUp");
+            Button(popup, "_hatchButton", "OnClickHatch");
+            Button(popup, "_dropButton", "OnClickDrop");
+            Button(popup, "_speedUpButton", "OnClickSpeedUp");
             New<Text>(popup, "_coinsToSpeedUp");
             New<Image>(popup, "_previewItem");
             Set(popup, "_itemsSprites", Sprites<EggType>());
         });
         Reg<OpenEggPopup>(popup =>
         {
-            List(popup, "_stars", 5, (name, i) => Hidden(Add<Image>(name, popup.transform)));
+            List(popup, "_stars", 5, (name, i) => Obj(name, popup.transform, false).AddComponent<Image>());
             var preview = New<Image>(popup, "_previewImage");
             New<Text>(popup, "_textRarity");
             New<Text>(popup, "_nameText");
-            Button(popup, "_collectButton", popup, "OnClickStick");
+            Button(popup, "_collectButton", "OnClickStick");
             New<Animator>(popup, "_effectAnimator");
             NewObj(popup, "_particalesShine");
             New<Text>(popup, "_duplicate");
@@ -93,21 +93,21 @@ public static class Popups
             New<Text>(popup, "_coinsText");
             NewObj(popup, "_coinsImage");
             NewObj(popup, "_headStart");
-            Button("OnClickClose", popup.transform, popup, "OnClickClose");
+            Call("OnClickClose", popup);
         });
         Reg<StorePopup>(popup =>
         {
             var packages = new[] { CodelessIAPStoreListener.Buy_pack4, CodelessIAPStoreListener.Buy_pack5, CodelessIAPStoreListener.Buy_pack6 };
             List(popup, "_iapButtons", packages.Length, (name, i) => StoreButton(name, packages[i], popup));
-            Button("OnClickExit", popup.transform, popup, "OnClickExit");
+            Call("OnClickExit", popup);
         });
         Reg<DebugModePopup>(popup =>
         {
             foreach (var method in new[] { "OnClickReset", "OnClickFillEnergy", "Add100Coins", "Add1Energy", "Reduce1000Coins", "Reduce1Energy", "ReportBug", "AddEgg", "ClearCache", "CancelNotifications", "Close" })
             {
-                Button(method, popup.transform, popup, method);
+                Call(method, popup);
             }
-            Button("OnClickAddMoves", popup.transform, popup, "OnClickAddMoves", "5");
+            Call("OnClickAddMoves", popup, null, "5");
         }, "DebugPopup");
     }
 
@@ -124,15 +124,9 @@ public static class Popups
     // Privacy and settings popups: terms, policy and a close button.
     static void Legal(Popup popup)
     {
-        Button("OnClickTerms", popup.transform, popup, "OnClickTerms");
-        Button("OnClickPolicy", popup.transform, popup, "OnClickPolicy");
-        Button("Close", popup.transform, popup, "Close");
-    }
-
-    static T Hidden<T>(T component) where T : Component
-    {
-        component.gameObject.SetActive(false);
-        return component;
+        Call("OnClickTerms", popup);
+        Call("OnClickPolicy", popup);
+        Call("Close", popup);
     }
 
     static Dictionary<T, Sprite> Sprites<T>() where T : Enum

@@ -70,7 +70,7 @@ public static class Host
     public static string Run(string line)
     {
         var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#"))
+        if (words.Length == 0)
         {
             return "";
         }
@@ -114,7 +114,7 @@ public static class Host
     // runs one frame so the game sees the change.
     static void Pointer(string column, bool? pressed)
     {
-        var x = (int.Parse(column, CultureInfo.InvariantCulture) + 0.5f) * Screen.width / 8f;
+        var x = (int.Parse(column, CultureInfo.InvariantCulture) + 0.5f) * Screen.width / GameScene.Size.x;
         Input.SetMousePosition(new Vector3(x, Screen.height * TapHeight, 0));
         if (pressed.HasValue)
         {

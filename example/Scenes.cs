@@ -120,8 +120,8 @@ public static class Scenes
         item.Id = id;
         item.IsLock = id == 3;
         item.LevelUnlock = 3;
-        New<Text>(item, "_payText", Button(item, "_payButton", item, "OnClickPay").transform);
-        Button(item, "_readyButton", item, "OnClickReady");
+        New<Text>(item, "_payText", Button(item, "_payButton", "OnClickPay").transform);
+        Button(item, "_readyButton", "OnClickReady");
         New<Text>(item, "_timeText");
         New<Image>(item, "_eggImage");
         New<Image>(item, "_lockImage");
@@ -206,7 +206,7 @@ public static class Scenes
         New<Image>(energy, "_energyFill");
         New<Text>(energy, "_energyText");
         New<Text>(energy, "_timerText");
-        Button("BuyEnergy", energy.transform, energy, "OnBuyButtonPressed");
+        Click(Add<Button>("BuyEnergy", energy.transform), energy, "OnBuyButtonPressed");
 
         var levelBar = Add<LevelBar>("LevelBar", lobby.transform);
         New<Text>(levelBar, "_levelText");
@@ -226,7 +226,7 @@ public static class Scenes
         New<ParticleSystem>(coins, "_particle");
         New<Text>(coins, "_numCoinsText");
         New<Animator>(coins, "_coinAnimator");
-        Button("BuyCoins", coins.transform, coins, "OnBuyButtonPressed");
+        Click(Add<Button>("BuyCoins", coins.transform), coins, "OnBuyButtonPressed");
 
         // The incubator dock: low in the lobby, at the top in a game, lower again when opened.
         var incubator = Add<IncubatorController>("IncubatorController");
@@ -238,7 +238,7 @@ public static class Scenes
         Set(incubator, "_stickers", stickers);
         Set(incubator, "_tutorialStickers", stickers.Where((sticker, i) => i % 2 == 0).ToList());
         New<Image>(incubator, "_tutorialImage").enabled = false;
-        Button(incubator, "_arrowButton", incubator, "OnClickOpenClose");
+        Button(incubator, "_arrowButton", "OnClickOpenClose");
         Set(incubator, "_collections", collection);
         NewObj(incubator, "_dockBg", null, false);
         List(incubator, "_items", 4, (name, i) => Slot(name, i, incubator.transform));
@@ -301,8 +301,8 @@ public static class Scenes
         Set(scene, "_incubatorController", incubator);
         Set(scene, "_gameUi", ui);
         Click(play, scene, "OnClickPlay");
-        Button("OnClickOpenSettings", lobby.transform, scene, "OnClickOpenSettings");
-        Button("OnClickOpenDebugMode", debugCanvas.transform, scene, "OnClickOpenDebugMode");
-        Button("OnClickReport", debugCanvas.transform, recorder, "OnClickReport");
+        Call("OnClickOpenSettings", scene, lobby.transform);
+        Call("OnClickOpenDebugMode", scene, debugCanvas.transform);
+        Call("OnClickReport", recorder, debugCanvas.transform);
     }
 }

@@ -71,17 +71,17 @@ namespace UnityEngine
             }
         }
 
-        internal static void Started(GameObject root)
+        internal static void Join(GameObject root)
         {
             foreach (var component in root.GetComponentsInChildren<Component>(true))
             {
-                Started(component);
+                Join(component);
             }
         }
 
         // A new live behaviour joins the loop: Awake/OnEnable now, or when the running Build returns
         // (which brings every behaviour in line, in creation order).
-        internal static void Started(Component component)
+        internal static void Join(Component component)
         {
             if (component is MonoBehaviour behaviour && !component.gameObject._prefab)
             {

@@ -95,7 +95,7 @@ namespace UnityEngine
                 }
             }
             var component = Attach((Component)Activator.CreateInstance(type, true));
-            Engine.Started(component);
+            Engine.Join(component);
             return component;
         }
 

@@ -109,7 +109,7 @@ namespace UnityEngine
             if (root != null)
             {
                 root.transform.SetParent(parent, worldPositionStays);
-                Engine.Started(root);
+                Engine.Join(root);
             }
             return clone;
         }
@@ -125,7 +125,7 @@ namespace UnityEngine
                 root.transform.SetParent(parent, false);
                 root.transform.position = position;
                 root.transform.rotation = rotation;
-                Engine.Started(root);
+                Engine.Join(root);
             }
             return clone;
         }

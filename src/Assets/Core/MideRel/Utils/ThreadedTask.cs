@@ -68,7 +68,7 @@ namespace Assets.Core.MideRel.Utils
             {
                 if ( Time.realtimeSinceStartup >= stopTime )
                 {
-                    thread.Abort();
+                    // .NET cannot abort a thread: the worker runs on and its outcome is ignored.
                     _error = new Exception("Threaded task timed out.");
                     break;
                 }

@@ -88,11 +88,11 @@ namespace Assets.Scripts.Utils.ObjectPool
         }
 
         /// <summary>
-        /// Takes an instance back, inactive.
+        /// Takes an instance back, inactive; one already in the pool is left as it is.
         /// </summary>
         public void Recycle(T item)
         {
-            if (item == null)
+            if (item == null || _available.Contains(item))
             {
                 return;
             }
