@@ -201,6 +201,9 @@ namespace UnityEngine
 
         public static void Step()
         {
+            // What was destroyed since the last frame (a scene load's Awake, a host command) is gone
+            // before this frame: an object destroyed before its first frame never gets Start.
+            DestroyDue();
             Time.Advance();
             foreach (var behaviour in _behaviours.ToArray())
             {
