@@ -72,8 +72,10 @@ public class LobbyTests
         var show = Play.Run("show");
         Assert.DoesNotContain("POPUP PPPopup", show);
         Assert.Contains("POPUP SettingsPopup", show);
+        Assert.NotNull(GameObject.Find("_darkBackground"));
         Play.Run("call SettingsPopup.Close", "wait 0.1");
         Assert.DoesNotContain("POPUP", Play.Run("show"));
+        Assert.Null(GameObject.Find("_darkBackground"));
     }
 
     [Fact]
@@ -91,7 +93,11 @@ public class LobbyTests
 
         Play.Run("call DebugModePopup.ClearCache");
         Assert.Equal("", Play.Run("prefs"));
-        var reset = Printed("call DebugModePopup.OnClickReset", "wait 2");
+        // A popup over play holds the board until it closes.
+        Assert.Contains("STATE Busy", Play.Run("show"));
+        Play.Run("call DebugModePopup.Close", "wait 1");
+        Assert.Contains("STATE Play", Play.Run("show"));
+        var reset = Printed("call GameScene.OnClickOpenDebugMode", "call DebugModePopup.OnClickReset", "wait 2");
         Assert.DoesNotContain("EXCEPTION", reset);
         Assert.Contains("POPUP PPPopup", Play.Run("show"));
     }

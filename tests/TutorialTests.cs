@@ -23,7 +23,9 @@ public class TutorialTests
         // Two more moves pop the reds over the egg, which goes to a slot free to hatch.
         Play.Run("tap 3", "wait 0.5", "tap 1", "wait 2", "tap 6", "wait 0.5", "tap 3", "wait 4");
         Assert.Contains("TEXT _payText: FREE", Play.Run("show"));
-        Play.Run("call _items0.OnClickPay", "wait 1");
+        // Hatched at once, but the ready egg waits for its step after the round.
+        Play.Run("call _items0.OnClickPay", "wait 1", "call _items0.OnClickReady");
+        Assert.DoesNotContain("POPUP", Play.Run("show"));
 
         // The free step: play out the moves, exit, open the ready egg.
         for (var i = 0; i < 9; i++)
