@@ -50,6 +50,8 @@ namespace MideRel.Utils.DalbeNia
             return _behaviour.StartCoroutine(routine);
         }
 
+        // Also made at boot, so handlers kept from an earlier run (Timer's, ThreadUtil's) hear this one.
+        [RuntimeInitializeOnLoadMethod]
         private static void CreateIfMissing()
         {
             if (_behaviour != null)
