@@ -136,10 +136,11 @@ public class LibraryTests
     public void PromisesThreadsAndScenesSettleAsFramesPass()
     {
         Fresh();
-        SceneManager.RegisterScene("Menu", 0, () => Add<LoadSceneAdditiveIfNotLoaded>("Loader"));
+        SceneManager.RegisterScene("Menu", 0, () => Set(Add<LoadSceneAdditiveIfNotLoaded>("Loader"), "_sceneToLoad", 1));
         SceneManager.RegisterScene("Hud", 1, () => Add<Runner>("Hud"));
+        SceneManager.RegisterScene("Shop", 2, () => Add<Runner>("Shop"));
         SceneManager.LoadScene("Menu");
-        Engine.Step();
+        Engine.Advance(2f / 60);
 
         var log = new List<string>();
         PromiseUtils.WaitFor(1f).Then(() => log.Add("waited"));
@@ -149,8 +150,9 @@ public class LibraryTests
         promise.Then(result => log.Add(result + " " + Thread.CurrentThread.ManagedThreadId));
         new ThreadedTask<string>(() => "worked").Run(promise);
         var mainThread = Thread.CurrentThread.ManagedThreadId;
-        Assert.True(SceneUtil.TryLoadSceneAdditive(1));
-        Assert.False(SceneUtil.IsSceneLoaded(1));
+        Assert.True(SceneUtil.IsSceneLoaded(1));
+        Assert.True(SceneUtil.TryLoadSceneAdditive(2));
+        Assert.False(SceneUtil.IsSceneLoaded(2));
         Engine.Advance(0.5f);
         for (var i = 0; i < 500 && !log.Any(l => l.StartsWith("worked")); i++)
         {
@@ -158,8 +160,8 @@ public class LibraryTests
             Engine.Step();
         }
         Assert.Contains("worked " + mainThread, log);
-        Assert.True(SceneUtil.IsSceneLoaded(1));
-        Assert.False(SceneUtil.TryLoadSceneAdditive(1));
+        Assert.True(SceneUtil.IsSceneLoaded(2));
+        Assert.False(SceneUtil.TryLoadSceneAdditive(2));
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain("waited", log);
         target.SetActive(true);
