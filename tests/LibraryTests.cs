@@ -98,7 +98,8 @@ public class LibraryTests
         Assert.Equal(new[] { 3, 2, 1, 0 }, ticks);
         Assert.Equal(1, done);
 
-        // Time away counts: a 60 s timer paused for 90 s completes on resume.
+        // Time away counts, in a later run too: a 60 s timer paused for 90 s completes on resume.
+        Fresh();
         new Timer(60, null, false, () => done++);
         Engine.Pause(true);
         typeof(Timer).GetField("_timePaused", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
