@@ -367,8 +367,8 @@ public class ItemIncubator : MonoBehaviour
             yield break;
         }
         // Seconds fall in _speedDivPay equal steps 0.02 s apart, e.g. 600 seconds over 12 steps of
-        // 50. Below 12 seconds the step is 0 and the loop does not end.
-        var reduceSeconds = _hatch.Seconds / _speedDivPay;
+        // 50; below 12 seconds the step is 1 second.
+        var reduceSeconds = Mathf.Max(1, _hatch.Seconds / _speedDivPay);
         while (_hatch != null && _hatch.Seconds > 0)
         {
             UpdateTime(TimeSpan.FromSeconds(_hatch.Seconds).ToString());
