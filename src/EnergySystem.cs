@@ -114,10 +114,10 @@ public class EnergySystem : MonoBehaviour
                 if (System.DateTime.Now >= Energy.Date)
                 {
                     TimeSpan ts = (System.DateTime.Now - Energy.Date);
-                    // Elapsed seconds divided by seconds per energy. For example, 125 s at 60
-                    // gives 2; less than one period still grants 1.
+                    // One for the refill due at Date, plus one for each full period since. For
+                    // example, 125 s past it at 60 gives 3.
                     int calcEnergy = (int)ts.TotalSeconds / Config.Instance.gameSettings.EnergyPerSeconds;
-                    AddEnergy(calcEnergy == 0 ? 1 : calcEnergy);
+                    AddEnergy(calcEnergy + 1);
                     AnalyticsManager.SendEnergyUpdate(1, "Free_Economy");
                     // The next refill is set a full period from now, so leftover seconds are
                     // dropped.
