@@ -168,6 +168,7 @@ public class IncubatorTests
     public void EpicAndLegendaryEggsScheduleReminderThatHatchingCancels()
     {
         Play.Start(Prefs(5000, 7, 0, 5));
+        Manager.Instance.CancelAllNotifications();
         var incubator = UnityEngine.Object.FindObjectOfType<IncubatorController>();
         var slots = incubator.GetComponentsInChildren<ItemIncubator>();
         incubator.AddEggToIncubator(EggType.Legendary, incubator.GetIncubatorEmpty());
