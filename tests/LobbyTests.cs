@@ -33,15 +33,25 @@ public class LobbyTests
     }
 
     [Fact]
-    public void FirstLaunchSetsLevelSoundAndReminder()
+    public void FirstLaunchSetsLevelSoundReminderAndPopupAndLaterLaunchKeepsProgress()
     {
-        Play.Start();
+        var file = Play.Start();
+        var first = Play.Run("show");
+        Assert.Contains("SCENE Game STATE Start", first);
+        Assert.Contains("TEXT _numCoinsText: 500", first);
+        Assert.Contains("POPUP PPPopup", first);
         var prefs = Play.Run("prefs");
         Assert.Contains("Init = 1", prefs);
         Assert.Contains("Level = 1", prefs);
         Assert.Contains("sound_enabled = 1", prefs);
         var reminder = UTNotifications.Manager.Instance.Scheduled.Single(n => n.Id == 1111);
         Assert.InRange((reminder.TriggerAt - DateTime.Now).TotalHours, 23.9, 24);
+
+        Play.Run("quit");
+        Play.Start(File.ReadAllText(file));
+        var later = Play.Run("show");
+        Assert.DoesNotContain("POPUP PPPopup", later);
+        Assert.Contains("TEXT _numCoinsText: 500", later);
     }
 
     [Fact]
