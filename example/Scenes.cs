@@ -53,6 +53,7 @@ public static class Scenes
         Resources.RegisterPrefab("Boosters/Bomb", () =>
         {
             var bomb = Tile<Bomb>("Bomb");
+            Set(bomb, "_size", new Vector2Int(1, 2));
             Set(bomb, "_animator", bomb.gameObject.AddComponent<Animator>());
             return bomb.gameObject;
         });
