@@ -40,7 +40,7 @@ public class FailedPopup : Popup
     {
         _countRemovedLines = countRemoveLines;
         _baseScene = baseScene;
-        _goldText.text = GameUtils.ParseNumber(Config.Instance.gameSettings.RemoveLineCost);
+        _goldText.text = GameUtils.ParseNumber(Config.Instance.gameSettings.RemoveLineCost * (countRemoveLines + 1));
     }
 
 

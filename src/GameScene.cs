@@ -1049,7 +1049,6 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// </summary>
     void ShowMovesCompleted()
     {
-        AnalyticsManager.SendOutOfMoves();
         if (State == GameState.Win)
         {
             return;
@@ -2067,7 +2066,6 @@ public class GameScene : BaseScene, ICheckNeighbor
         temp.Collect = OnTileCollected;
         temp.effect = _gameEffect.GetEffect(temp.EggType);
         temp.transform.localScale = _sizeScaleTile;
-        _gameData.AddEgg(temp.EggType);
         _gameData.AddEgg(temp.EggType);
         return temp;
     }
