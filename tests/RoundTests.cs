@@ -67,7 +67,7 @@ public class RoundTests
 
     static string Tap(int from, int to)
     {
-        return Play.Run("tap " + from, Move, "tap " + to, "wait 3", "show");
+        return Play.Run("tap " + from, Move, "tap " + to, "wait 2", "show");
     }
 
     [Fact]
