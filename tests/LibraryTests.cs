@@ -21,7 +21,7 @@ using Object = UnityEngine.Object;
 public class LibraryTests
 {
     // A fresh world booted as the player starts one.
-    public static void Fresh()
+    internal static void Fresh()
     {
         Engine.Reset();
         PlayerPrefs.FilePath = null;
