@@ -189,8 +189,7 @@ public static class Scenes
         music.loop = true;
         music.gameObject.AddComponent<BackgroundMusic>();
 
-        var tutorial = Add<TutorialManager>("TutorialManager");
-        Place(tutorial, "_pointer", tutorial.transform, 3).gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        Add<TutorialManager>("TutorialManager");
 
         // The UI: lobby (energy, level, collection, settings), coins in both modes, the game's texts.
         var ui = Add<GameUi>("GameUi");

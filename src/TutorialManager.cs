@@ -51,14 +51,7 @@ public class TutorialManager : MonoBehaviour
     public bool IsTutorialOn;
     public bool FirstPop;
 
-    /// <summary>
-    /// Optional hint placed over the column of the current tile step.
-    /// </summary>
-    [SerializeField]
-    private Transform _pointer;
-
     private TutorialData _tutorial;
-    private List<float> _columns;
 
     public TutorialStep CurrentStep => _tutorial.Steps.Count > 0 ? _tutorial.Steps[0] : null;
 
@@ -106,7 +99,6 @@ public class TutorialManager : MonoBehaviour
     /// </summary>
     public void Set(List<float> columns, Tile[,] grid)
     {
-        _columns = columns;
         if (IsTutorialOn && CurrentStep != null && CurrentStep.Step == StepType.PlayButton)
         {
             foreach (var tile in grid)
@@ -118,7 +110,6 @@ public class TutorialManager : MonoBehaviour
                 }
             }
         }
-        ShowPointer();
     }
 
     public bool CheckTileStep(int column)
@@ -143,21 +134,6 @@ public class TutorialManager : MonoBehaviour
             IsTutorialOn = false;
             PlayerPrefs.SetInt("Tutorial", 1);
             AnalyticsManager.SendTutorialEnd(step.Step.ToString());
-        }
-        ShowPointer();
-    }
-
-    private void ShowPointer()
-    {
-        if (!_pointer)
-        {
-            return;
-        }
-        var onTile = IsTutorialOn && _columns != null && CurrentStep != null && CurrentStep.Step == StepType.Tile;
-        _pointer.gameObject.SetActive(onTile);
-        if (onTile)
-        {
-            _pointer.localPosition = new Vector3(_columns[CurrentStep.Column], _pointer.localPosition.y, _pointer.localPosition.z);
         }
     }
 }
