@@ -1894,6 +1894,8 @@ public class GameScene : BaseScene, ICheckNeighbor
         _tilesPopped = 0;
         _countContinue = 0;
         _countRemovedLines = 0;
+        _countMoves = 0;
+        SetCombo(0);
         PushedRows = 0;
         if (!_gotEgg)
         {

@@ -255,5 +255,20 @@ public class RoundTests
         Assert.Equal(0, Count(combo, 'o') + Count(combo, 'p'));
         Assert.True(Rows(combo).Take(4).All(row => row == "........"));
         Assert.Equal('r', Rows(combo)[4][7]);
+
+        // A round that ends on a pop, four moves after its push, leaves no combo and no count
+        // to the next round: its first pop pays at no combo and pushes no row.
+        Board(Crafted("oo..u.oo"));
+        Tap(7, 2);
+        Tap(4, 5);
+        var left = int.Parse(Text(Tap(5, 4), "_movesText"));
+        Play.Run("call GameScene.AddMoves " + (1 - left));
+        Assert.Contains("POPUP CompletePopup", Tap(6, 3));
+        Play.Run("call CompletePopup.OnClickExit", "wait 1", "call GameScene.OnClickPlay", "wait 1");
+        Board(Crafted(".u......", "ooo...o."));
+        var coins = int.Parse(Text(Play.Run("show"), "_numCoinsText"));
+        var next = Tap(6, 3);
+        Assert.Equal(coins + 20, int.Parse(Text(next, "_numCoinsText")));
+        Assert.Equal(".u......", Rows(next)[14]);
     }
 }
