@@ -47,8 +47,8 @@ public class FailedPopup : Popup
     public void OnClickWatchRv()
     {
         Debug.Log("OnClickWatchRv");
-        IronSourceManager.instance.ShowRV(WatchRewardedVideo, "DefaultRewardedVideo");
         AnalyticsManager.SetLastRVTrigger("Lose Game");
+        IronSourceManager.instance.ShowRV(WatchRewardedVideo, "DefaultRewardedVideo");
     }
 
     public void WatchRewardedVideo(bool result)

@@ -179,7 +179,8 @@ public class EnergyStoreTests
     [Fact]
     public void ChestVideoDoublesCoinsButNotForGoldChests()
     {
-        Play.Start(Prefs(5, DateTime.Now.AddMinutes(5)));
+        var events = Analytics(out var url);
+        Play.Start(Prefs(5, DateTime.Now.AddMinutes(5)), "--analytics", url);
         var scene = UnityEngine.Object.FindObjectOfType<GameScene>();
         var collected = 0;
         scene.OpenPopup<ChestPopup>("Popups/ChestPopup", popup =>
@@ -192,6 +193,8 @@ public class EnergyStoreTests
         shown = Play.Run("click _rvButton", "wait 1", "show");
         Assert.DoesNotContain("POPUP ChestPopup", shown);
         Assert.Equal(80, collected);
+        Assert.True(Received(events, "\"event\":\"RV_Start\"", "\"Ad_Type\":\"Chest\""));
+        Assert.True(Received(events, "\"event\":\"RV_Completed\"", "\"Triggered_By\":\"Chest\""));
 
         scene.OpenPopup<ChestPopup>("Popups/ChestPopup", popup =>
         {
