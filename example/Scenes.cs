@@ -20,7 +20,6 @@ public static class Scenes
     public static string AnalyticsUrl;
 
     static readonly string[] Sounds = { "Pick", "Drop", "Pop", "Ice", "Bomb", "Collect", "Cash" };
-    static readonly string[] Dinos = { "Rex", "Trike", "Stego", "Ptero", "Bronto", "Raptor", "Anky", "Spino", "Dilo", "Pachy" };
     static readonly string[] Praise = { "Nice!", "Amazing!", "Wonderful!", "Head Start!", "Last Move!", "Match 4!" };
     // A recording for the debug replay key (J): pick from column 0, drop on column 3.
     const string Recording = "{\"Seed\":1,\"Log\":\"\",\"Interactions\":[{\"Type\":0,\"Column\":0,\"Time\":1},{\"Type\":1,\"Column\":3,\"Time\":2}]}";
@@ -94,24 +93,6 @@ public static class Scenes
         var place = Set(owner, field, Obj(field, parent).transform);
         place.localPosition = new Vector3(0, y, 0);
         return place;
-    }
-
-    static List<Sticker> Stickers()
-    {
-        int[] seconds = { 30, 120, 900, 3600, 14400 }, cost = { 20, 60, 150, 400, 1000 }, xp = { 10, 25, 60, 120, 250 };
-        return Dinos.Select((dino, i) =>
-        {
-            var sticker = ScriptableObject.CreateInstance<Sticker>();
-            sticker.name = sticker.Name = dino;
-            sticker.Id = i + 1;
-            sticker.Rarity = i / 2 + 1;
-            sticker.Seconds = seconds[i / 2];
-            sticker.SpeedUpCost = cost[i / 2];
-            sticker.Xp = xp[i / 2];
-            sticker.EggSprite = new Sprite();
-            sticker.StickerSprite = new Sprite();
-            return sticker;
-        }).ToList();
     }
 
     static ItemIncubator Slot(string name, int id, Transform parent)
@@ -215,7 +196,7 @@ public static class Scenes
         New<ParticleSystem>(levelBar, "_particle");
         NewObj(config.levelSystem, "_levelUpStar", levelBar.transform, false).AddComponent<Animator>();
 
-        var stickers = Stickers();
+        var stickers = Resources.LoadAll<Sticker>("Stickers").OrderBy(sticker => sticker.Id).ToList();
         var collection = Add<CollectionUi>("CollectionUi", lobby.transform);
         New<Text>(collection, "_collectionText");
         var collectionController = New<CollectionController>(collection, "_collection");

@@ -8,8 +8,6 @@ using System.Text;
 
 public static class Program
 {
-    private const int MaxBodyBytes = 1 << 20;
-
     public static void Main(string[] args)
     {
         var port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("ANALYTICS_PORT") ?? "5080";
@@ -27,29 +25,18 @@ public static class Program
 
     private static int Handle(HttpListenerRequest request)
     {
-        if (request.HttpMethod != "POST")
-        {
-            return 405;
-        }
-        var buffer = new char[MaxBodyBytes + 1];
-        int length;
         using (var reader = new StreamReader(request.InputStream, Encoding.ASCII))
         {
-            length = reader.ReadBlock(buffer, 0, buffer.Length);
-        }
-        if (length > MaxBodyBytes)
-        {
-            return 413;
-        }
-        try
-        {
-            var json = Encoding.UTF8.GetString(Convert.FromBase64String(new string(buffer, 0, length).Trim()));
-            Console.WriteLine(json.Replace("\r", "").Replace("\n", " "));
-            return 200;
-        }
-        catch (FormatException)
-        {
-            return 400;
+            try
+            {
+                var json = Encoding.UTF8.GetString(Convert.FromBase64String(reader.ReadToEnd().Trim()));
+                Console.WriteLine(json.Replace("\r", "").Replace("\n", " "));
+                return 200;
+            }
+            catch (FormatException)
+            {
+                return 400;
+            }
         }
     }
 }
