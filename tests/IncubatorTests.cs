@@ -10,21 +10,6 @@ using Xunit;
 
 public class IncubatorTests
 {
-    // A player past the tutorial and its first-egg gift, with these coins, level, XP, energy and slots.
-    static string Prefs(int coins, int level, int xp, int energy, params Hatch[] slots)
-    {
-        var prefs = new Dictionary<string, object>
-        {
-            ["Init"] = 1, ["Tutorial"] = 1, ["RarityEgg"] = 1, ["Coins"] = coins, ["Level"] = level, ["Xp"] = xp,
-            ["Energy"] = JsonConvert.SerializeObject(new EnergySettings(energy, DateTime.Now.AddMinutes(10)))
-        };
-        foreach (var hatch in slots)
-        {
-            prefs["Incubator_" + hatch.IdIncubator] = JsonConvert.SerializeObject(hatch);
-        }
-        return JsonConvert.SerializeObject(prefs);
-    }
-
     static int[] Numbers(string shown, string text)
     {
         return Regex.Matches(shown, "TEXT " + text + ": (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
@@ -33,7 +18,7 @@ public class IncubatorTests
     [Fact]
     public void DebugEggIsPaidHatchedAndStuckIntoCollection()
     {
-        Play.Start(Prefs(5000, 7, 0, 5), "--debug");
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 5000), ("Level", 7)), "--debug");
         var shown = Play.Run("call GameScene.OnClickOpenDebugMode", "call DebugModePopup.AddEgg", "call DebugModePopup.Close", "wait 1", "show");
         Assert.Matches("TEXT _timeText: \\d\\d:\\d\\d:\\d\\d", shown);
         var price = Numbers(shown, "_payText").Single();
@@ -54,8 +39,9 @@ public class IncubatorTests
     [Fact]
     public void FullSlotsOfferSpeedUpAndDrop()
     {
-        Play.Start(Prefs(5000, 7, 0, 5, new Hatch(3000, 7, 0, false, DateTime.Now), new Hatch(25, 1, 1, false, DateTime.Now),
-            new Hatch(800, 5, 2, false, DateTime.Now)));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 5000), ("Level", 7),
+            ("Incubator_0", new Hatch(3000, 7, 0, false, DateTime.Now)), ("Incubator_1", new Hatch(25, 1, 1, false, DateTime.Now)),
+            ("Incubator_2", new Hatch(800, 5, 2, false, DateTime.Now))));
         var scene = UnityEngine.Object.FindObjectOfType<GameScene>();
         var incubator = UnityEngine.Object.FindObjectOfType<IncubatorController>();
         Assert.Null(incubator.GetIncubatorEmpty());
@@ -93,8 +79,9 @@ public class IncubatorTests
     [Fact]
     public void SpeedUpCostFollowsTimeLeftAndTooFewCoinsOpensStore()
     {
-        Play.Start(Prefs(100, 7, 0, 5, new Hatch(450, 5, 0, false, DateTime.Now), new Hatch(10, 1, 1, false, DateTime.Now),
-            new Hatch(14000, 9, 2, false, DateTime.Now)));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 100), ("Level", 7),
+            ("Incubator_0", new Hatch(450, 5, 0, false, DateTime.Now)), ("Incubator_1", new Hatch(10, 1, 1, false, DateTime.Now)),
+            ("Incubator_2", new Hatch(14000, 9, 2, false, DateTime.Now))));
         var prices = Numbers(Play.Run("show"), "_payText");
         // Bronto: 150 coins for 900 s, about half left; Rex: 20 for 30 s, under 12 s left.
         Assert.InRange(prices[0], 72, 75);
@@ -111,7 +98,9 @@ public class IncubatorTests
     [Fact]
     public void HatchTimeTicksIsSavedAndCountsTimeAway()
     {
-        var file = Play.Start(Prefs(0, 7, 0, 5, new Hatch(100, 3, 0, false, DateTime.Now.AddSeconds(-60)), new Hatch(5, 2, 1, false, DateTime.Now)));
+        var file = Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 7),
+            ("Incubator_0", new Hatch(100, 3, 0, false, DateTime.Now.AddSeconds(-60))),
+            ("Incubator_1", new Hatch(5, 2, 1, false, DateTime.Now))));
         Assert.Matches("TEXT _timeText: 00:00:(3[5-9]|40)", Play.Run("show"));
         Play.Run("wait 10", "quit");
         var saved = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file));
@@ -130,7 +119,8 @@ public class IncubatorTests
     [Fact]
     public void CollectionCountsDistinctStickersAndDuplicates()
     {
-        Play.Start(Prefs(0, 7, 0, 5, new Hatch(0, 1, 0, true, DateTime.Now), new Hatch(0, 1, 1, true, DateTime.Now)));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 7),
+            ("Incubator_0", new Hatch(0, 1, 0, true, DateTime.Now)), ("Incubator_1", new Hatch(0, 1, 1, true, DateTime.Now))));
         var shown = Play.Run("call _items0.OnClickReady", "wait 2", "show");
         Assert.Contains("TEXT _textRarity: COMMON DINO!", shown);
         Assert.DoesNotContain("Duplicate", shown);
@@ -146,7 +136,8 @@ public class IncubatorTests
     [Fact]
     public void LevelUpResetsXpShowsRewardsRefillsEnergyAndUnlocksSlot()
     {
-        Play.Start(Prefs(0, 2, 30, 1, new Hatch(0, 3, 0, true, DateTime.Now)));
+        Play.Start(Play.Prefs(1, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 2),
+            ("Xp", 30), ("Incubator_0", new Hatch(0, 3, 0, true, DateTime.Now))));
         Assert.True(UnityEngine.Object.FindObjectsOfType<ItemIncubator>().Single(i => i.Id == 3).IsLock);
         var shown = Play.Run("call _items0.OnClickReady", "wait 2", "call OpenEggPopup.OnClickStick", "wait 3", "show");
         Assert.Contains("POPUP LevelUpPopup", shown);
@@ -167,7 +158,7 @@ public class IncubatorTests
     [Fact]
     public void EpicAndLegendaryEggsScheduleReminderThatHatchingCancels()
     {
-        Play.Start(Prefs(5000, 7, 0, 5));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 5000), ("Level", 7)));
         Manager.Instance.CancelAllNotifications();
         var incubator = UnityEngine.Object.FindObjectOfType<IncubatorController>();
         var slots = incubator.GetComponentsInChildren<ItemIncubator>();
@@ -185,7 +176,7 @@ public class IncubatorTests
     [Fact]
     public void DockOpensAndClosesInAGame()
     {
-        Play.Start(Prefs(0, 7, 0, 5));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 7)));
         var dock = UnityEngine.Object.FindObjectOfType<IncubatorController>().transform;
         Play.Run("call GameScene.OnClickPlay", "wait 1");
         Assert.Equal(4.2f, dock.position.y, 2);

@@ -25,13 +25,6 @@ public class LobbyTests
         return output.ToString();
     }
 
-    // The prefs of a later launch, tutorial done, with energy and the given entries.
-    static string Saved(string entries, int energy = 5)
-    {
-        var date = DateTime.Now.AddSeconds(90).ToString("o");
-        return "{\"Init\":1,\"Tutorial\":1,\"Level\":1,\"Energy\":\"{\\\"Energy\\\":" + energy + ",\\\"Date\\\":\\\"" + date + "\\\"}\"" + entries + "}";
-    }
-
     [Fact]
     public void FirstLaunchSetsLevelSoundReminderAndPopupAndLaterLaunchKeepsProgress()
     {
@@ -57,7 +50,7 @@ public class LobbyTests
     [Fact]
     public void LobbyShowsEnergyCoinsLevelCollectionAndBestDepthInPlay()
     {
-        Play.Start(Saved(",\"Coins\":12345,\"Level\":2,\"Xp\":5,\"Collection\":3,\"Depth\":7", 3));
+        Play.Start(Play.Prefs(3, DateTime.Now.AddSeconds(90), ("Coins", 12345), ("Level", 2), ("Xp", 5), ("Collection", 3), ("Depth", 7)));
         var lobby = Play.Run("show");
         Assert.Contains("TEXT _energyText: 3/5", lobby);
         Assert.Contains("TEXT _timerText: More In 01:2", lobby);
@@ -91,10 +84,10 @@ public class LobbyTests
     [Fact]
     public void DebugModeChangesCoinsRecordsReportsClearsAndResets()
     {
-        Play.Start(Saved(""));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)));
         Assert.Contains("No active object OnClickOpenDebugMode", Play.Run("click OnClickOpenDebugMode"));
 
-        Play.Start(Saved(""), "--debug");
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)), "--debug");
         Play.Run("click OnClickOpenDebugMode", "call DebugModePopup.Add100Coins");
         Assert.Contains("TEXT _numCoinsText: 100K", Play.Run("show"));
         Play.Run("call DebugModePopup.Close", "call GameScene.OnClickPlay", "wait 1", "tap 0", "wait 0.5", "tap 3", "wait 1");
@@ -115,7 +108,7 @@ public class LobbyTests
     [Fact]
     public void DebugReplayPlaysTheRecording()
     {
-        Play.Start(Saved(""), "--debug");
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)), "--debug");
         Play.Run("key J", "wait 5");
         Assert.Contains("TEXT _movesText: 19", Play.Run("show"));
     }
@@ -123,13 +116,13 @@ public class LobbyTests
     [Fact]
     public void SoundsPlayByNameWhenEnabledAndMusicFollowsItsPref()
     {
-        Play.Start(Saved(",\"sound_enabled\":1,\"music_enabled\":1"));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90), ("sound_enabled", 1), ("music_enabled", 1)));
         var music = Object.FindObjectOfType<BackgroundMusic>().GetComponent<AudioSource>();
         Assert.True(music.isPlaying && !music.mute);
         Play.Run("call GameScene.OnClickPlay", "wait 1", "tap 0", "wait 0.3");
         Assert.Contains("Pick", Object.FindObjectsOfType<SoundFx>().Select(fx => fx.GetComponent<AudioSource>()).Where(s => s.isPlaying).Select(s => s.clip.name));
 
-        Play.Start(Saved(""));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)));
         Assert.True(Object.FindObjectOfType<BackgroundMusic>().GetComponent<AudioSource>().mute);
         Play.Run("call GameScene.OnClickPlay", "wait 1", "tap 0", "wait 0.3");
         Assert.Empty(Object.FindObjectsOfType<SoundFx>());
@@ -138,7 +131,7 @@ public class LobbyTests
     [Fact]
     public void TransitionFadesToItsColourLoadsAndFadesBack()
     {
-        Play.Start(Saved(""));
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)));
         var transition = new GameObject("Fade").AddComponent<SceneTransition>();
         transition.scene = "StartScene";
         transition.PerformTransition();

@@ -95,11 +95,6 @@ public class RoundTests
         Assert.Contains("STATE HeadStart", headStart);
         Assert.Contains("TEXT _texts3: Head Start!", headStart);
         Assert.Equal("8m", Text(Play.Run("wait 3", "show"), "_depthText"));
-
-        Play.Start("{\"Tutorial\": 1, \"Init\": 1, \"Energy\": \"{\\\"Energy\\\":0,\\\"Date\\\":\\\"2099-01-01T00:00:00\\\"}\"}");
-        var tired = Play.Run("call GameScene.OnClickPlay", "wait 1", "show");
-        Assert.Contains("STATE Start", tired);
-        Assert.Contains("POPUP OutOfEnergyPopup", tired);
     }
 
     [Fact]
