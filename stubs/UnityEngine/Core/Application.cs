@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Application (an Android player) and Debug (stdout, raising
-// Application.logMessageReceived*).
+// Application.logMessageReceivedThreaded).
 using System;
 using System.Reflection;
 
@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-        public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
 
         public static RuntimePlatform platform => RuntimePlatform.Android;
@@ -36,7 +35,6 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            logMessageReceived = null;
             logMessageReceivedThreaded = null;
         }
 
@@ -53,7 +51,6 @@ namespace UnityEngine
             try
             {
                 Engine.Safe(() => logMessageReceivedThreaded?.Invoke(condition, stackTrace, type));
-                Engine.Safe(() => logMessageReceived?.Invoke(condition, stackTrace, type));
             }
             finally
             {

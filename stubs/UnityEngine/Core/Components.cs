@@ -15,11 +15,8 @@ namespace UnityEngine
             set => gameObject.tag = value;
         }
 
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObject.GetComponentInParent<T>(includeInactive);
     }
@@ -43,8 +40,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -69,15 +64,11 @@ namespace UnityEngine
             return Coroutine.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine) => Coroutine.Stop(routine);
-
         public void StopAllCoroutines() => Coroutine.StopAll(this);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public void CancelInvoke() => Engine.CancelInvoke(this);
     }
 
     public class ScriptableObject : Object

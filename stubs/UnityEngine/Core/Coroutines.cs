@@ -45,55 +45,13 @@ namespace UnityEngine
         public override bool keepWaiting => !_predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting => _predicate();
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float _until = -1;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0)
-                {
-                    _until = Time.realtimeSinceStartup + waitTime;
-                }
-                var waiting = Time.realtimeSinceStartup < _until;
-                _until = waiting ? _until : -1;
-                return waiting;
-            }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0.9f;
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             isDone = true;
-            Engine.Safe(() => completed?.Invoke(this));
         }
     }
 
@@ -125,14 +83,6 @@ namespace UnityEngine
             _running.Add(coroutine);
             coroutine.Continue(false, false);
             return coroutine;
-        }
-
-        internal static void Stop(Coroutine coroutine)
-        {
-            if (coroutine != null)
-            {
-                coroutine._done = true;
-            }
         }
 
         internal static void StopAll(MonoBehaviour owner) => _running.ForEach(c => c._done |= c._owner == owner);

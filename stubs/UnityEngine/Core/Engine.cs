@@ -20,7 +20,6 @@ namespace UnityEngine
         public static float deltaTime => _inFixedUpdate ? fixedDeltaTime : _deltaTime;
         public static float unscaledDeltaTime { get; private set; }
         public static float time => (float)_time;
-        public static float unscaledTime => (float)_unscaledTime;
         public static float realtimeSinceStartup => (float)_unscaledTime;
         public static int frameCount { get; private set; }
 
@@ -411,8 +410,7 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float delay) => _invokes.Add((owner, method, Time._time + delay));
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            _invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
+        internal static void CancelInvoke(MonoBehaviour owner) => _invokes.RemoveAll(i => i.owner == owner);
 
         private static void RunInvokes()
         {

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -30,12 +29,9 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public Scene scene => new Scene(_scene);
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
         internal IEnumerable<Component> Components => _components;
-
-        public bool CompareTag(string value) => tag == value;
 
         public void SetActive(bool value)
         {
@@ -104,8 +100,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => _components.FirstOrDefault(type.IsInstanceOfType);
 
         public T[] GetComponents<T>() => _components.OfType<T>().ToArray();
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
         // Depth first, this object first; objects inactive in the hierarchy are skipped unless asked for.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

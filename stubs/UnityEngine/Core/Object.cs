@@ -48,8 +48,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => _id;
-
         public override int GetHashCode() => _id;
 
         public override bool Equals(object other) => other is Object o ? this == o : other == null && _destroyed;

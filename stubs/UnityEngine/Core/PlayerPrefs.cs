@@ -36,13 +36,9 @@ namespace UnityEngine
         public static Dictionary<string, object> GetAll() => new Dictionary<string, object>(_values);
 
         public static int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => _values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => _values[key] = value;
-        public static void SetFloat(string key, float value) => _values[key] = value;
         public static void SetString(string key, string value) => _values[key] = value;
-        public static bool HasKey(string key) => _values.ContainsKey(key);
-        public static void DeleteKey(string key) => _values.Remove(key);
         public static void DeleteAll() => _values.Clear();
 
         public static void Save()

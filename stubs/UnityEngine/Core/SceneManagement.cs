@@ -25,14 +25,10 @@ namespace UnityEngine.SceneManagement
         public string name => SceneManager.Data(_handle)?.Name;
         public int buildIndex => SceneManager.Data(_handle)?.BuildIndex ?? -1;
         public bool isLoaded => SceneManager.Data(_handle)?.Loaded ?? false;
-        public bool IsValid() => SceneManager.Data(_handle) != null;
-        public GameObject[] GetRootGameObjects() => SceneManager.Roots(_handle);
 
         public bool Equals(Scene other) => _handle == other._handle;
         public override bool Equals(object other) => other is Scene scene && Equals(scene);
         public override int GetHashCode() => _handle;
-        public static bool operator ==(Scene a, Scene b) => a._handle == b._handle;
-        public static bool operator !=(Scene a, Scene b) => a._handle != b._handle;
     }
 
     public static class SceneManager
@@ -53,8 +49,6 @@ namespace UnityEngine.SceneManagement
         private static readonly List<(int handle, AsyncOperation operation)> _unloads = new List<(int, AsyncOperation)>();
         private static int _active, _building, _nextHandle;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
         static SceneManager() => Reset();
@@ -63,9 +57,6 @@ namespace UnityEngine.SceneManagement
         internal static int CurrentHandle => _building != 0 ? _building : _active;
 
         internal static SceneData Data(int handle) => _scenes.TryGetValue(handle, out var data) ? data : null;
-
-        internal static GameObject[] Roots(int handle) =>
-            Engine.Objects.Where(go => go._scene == handle && go.transform.parent == null).ToArray();
 
         public static void RegisterScene(string name, int buildIndex, Action builder)
         {
@@ -83,8 +74,6 @@ namespace UnityEngine.SceneManagement
             _active = _building = 0;
             _nextHandle = 1;
             _scenes[DontDestroyHandle] = new SceneData { Name = "DontDestroyOnLoad", BuildIndex = -1, Loaded = true };
-            sceneLoaded = null;
-            sceneUnloaded = null;
             activeSceneChanged = null;
         }
 
@@ -92,7 +81,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCountInBuildSettings => _registered.Count;
         public static Scene GetActiveScene() => new Scene(_active);
         public static Scene GetSceneAt(int index) => new Scene(_loaded[index]);
-        public static Scene GetSceneByName(string name) => new Scene(_loaded.FirstOrDefault(h => _scenes[h].Name == name));
         public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(_loaded.FirstOrDefault(h => _scenes[h].BuildIndex == buildIndex));
 
         public static bool SetActiveScene(Scene scene)
@@ -119,17 +107,10 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneBuildIndex, mode, null);
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) =>
-            Queue(IndexOf(sceneName), mode, new AsyncOperation());
-
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) =>
             Queue(sceneBuildIndex, mode, new AsyncOperation());
 
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => Unload(GetSceneByBuildIndex(sceneBuildIndex));
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) => Unload(GetSceneByName(sceneName));
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => Unload(scene);
 
         private static AsyncOperation Unload(Scene scene)
         {
@@ -155,7 +136,7 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        // Loads and unloads queued during the frame, in order; an async load waits for allowSceneActivation.
+        // Loads and unloads queued during the frame, in order.
         internal static void EndOfFrame()
         {
             foreach (var (handle, operation) in _unloads.ToArray())
@@ -172,7 +153,7 @@ namespace UnityEngine.SceneManagement
                 }
                 operation.Finish();
             }
-            while (_loads.Count > 0 && _loads[0].operation?.allowSceneActivation != false)
+            while (_loads.Count > 0)
             {
                 var (buildIndex, mode, operation) = _loads[0];
                 _loads.RemoveAt(0);
@@ -185,7 +166,6 @@ namespace UnityEngine.SceneManagement
         {
             _scenes[handle].Loaded = false;
             _loaded.Remove(handle);
-            Engine.Safe(() => sceneUnloaded?.Invoke(new Scene(handle)));
         }
 
         private static void Load((string name, int buildIndex, Action builder) scene, LoadSceneMode mode)
@@ -212,7 +192,6 @@ namespace UnityEngine.SceneManagement
             {
                 SetActive(handle);
             }
-            Engine.Safe(() => sceneLoaded?.Invoke(new Scene(handle), mode));
         }
     }
 }

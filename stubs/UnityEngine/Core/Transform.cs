@@ -45,12 +45,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
         public Vector3 localEulerAngles
         {
             get => localRotation.eulerAngles;
@@ -62,9 +56,6 @@ namespace UnityEngine
             get => rotation * Vector3.forward;
             set => rotation = Quaternion.LookRotation(value);
         }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -130,36 +121,6 @@ namespace UnityEngine
             Engine.RefreshTree(gameObject);
         }
 
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent != null)
-            {
-                _parent._children.Remove(this);
-                _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-            }
-        }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        // A child by name, or a path of names separated by '/'.
-        public Transform Find(string path)
-        {
-            var found = this;
-            foreach (var part in path.Split('/'))
-            {
-                found = found._children.Find(child => child.name == part);
-                if (found == null)
-                {
-                    return null;
-                }
-            }
-            return found;
-        }
-
         // Puts this transform in the place of old (same object, values, parent and children).
         internal void TakeOver(Transform old)
         {
@@ -180,15 +141,5 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta { get; set; }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Vector2 anchoredPosition
-        {
-            get => new Vector2(localPosition.x, localPosition.y);
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
-
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 }
