@@ -16,11 +16,7 @@ namespace UnityEngine
             _extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get => _center;
-            set => _center = value;
-        }
+        public Vector3 center => _center;
 
         public Vector3 extents
         {
@@ -28,35 +24,9 @@ namespace UnityEngine
             set => _extents = value;
         }
 
-        public Vector3 size
-        {
-            get => _extents * 2;
-            set => _extents = value * 0.5f;
-        }
-
-        public Vector3 min
-        {
-            get => _center - _extents;
-            set => SetMinMax(value, max);
-        }
-
-        public Vector3 max
-        {
-            get => _center + _extents;
-            set => SetMinMax(min, value);
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            _extents = (max - min) * 0.5f;
-            _center = min + _extents;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
+        public Vector3 size => _extents * 2;
+        public Vector3 min => _center - _extents;
+        public Vector3 max => _center + _extents;
 
         public bool Intersects(Bounds other)
         {
@@ -67,17 +37,6 @@ namespace UnityEngine
         public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
 
         public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
-        public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
-        public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
 
         public bool Equals(Bounds other) => _center.Equals(other._center) && _extents.Equals(other._extents);
         public override bool Equals(object other) => other is Bounds b && Equals(b);
