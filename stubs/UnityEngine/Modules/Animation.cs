@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: Animator (keeps the triggers set and the state played; states
-// last one second), AnimationCurve (linear between keys) and Keyframe.
+// Stand-in for the Unity engine: Animator (keeps the triggers set; states last one second),
+// AnimationCurve (linear between keys) and Keyframe.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -9,8 +9,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly List<int> _triggers = new List<int>();
-        private int _stateHash;
-        private float _stateStart;
 
         public static int StringToHash(string name)
         {
@@ -38,29 +36,21 @@ namespace UnityEngine
 
         public void Play(string stateName)
         {
-            _stateHash = StringToHash(stateName);
-            _stateStart = Time.time;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            new AnimatorStateInfo(_stateHash, 1f, Time.time - _stateStart);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(1f);
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { weight = 1 } };
     }
 
     public struct AnimatorStateInfo
     {
-        internal AnimatorStateInfo(int hash, float length, float elapsed)
+        internal AnimatorStateInfo(float length)
         {
-            shortNameHash = hash;
             this.length = length;
-            normalizedTime = elapsed / length;
         }
 
-        public int shortNameHash { get; }
         public float length { get; }
-        public float normalizedTime { get; }
-        public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
     }
 
     public struct AnimatorClipInfo

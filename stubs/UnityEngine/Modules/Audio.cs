@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: AudioSource and AudioClip (nothing is heard; a source plays for
-// its clip's length of game time, or until stopped when looping).
+// its clip's length of game time, or on and on when looping).
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -18,7 +18,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public float volume { get; set; } = 1;
 
         public bool isPlaying => _started && clip != null && (loop || Time.time - _startTime < clip.length);
 
@@ -27,7 +26,5 @@ namespace UnityEngine
             _started = true;
             _startTime = Time.time;
         }
-
-        public void Stop() => _started = false;
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float orthographicSize = 5;
         public float fieldOfView = 60;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
 
         public static Camera main
         {
@@ -84,13 +83,7 @@ namespace UnityEngine
 
         public Vector3 origin { get; set; }
 
-        public Vector3 direction
-        {
-            get => _direction;
-            set => _direction = value.normalized;
-        }
-
-        public Vector3 GetPoint(float distance) => origin + _direction * distance;
+        public Vector3 direction => _direction;
 
         public override string ToString() => "Origin: " + origin + ", Dir: " + _direction;
     }

@@ -4,21 +4,18 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
+        public RenderMode renderMode { get; }
+        public Camera worldCamera { get; }
         public int sortingOrder { get; set; }
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -4,23 +4,22 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
+        public bool enabled { get; } = true;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
         public Vector3 size { get; set; } = Vector3.one;
         public override Bounds bounds => Geometry.WorldBounds(transform, center, size);
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
+        public Vector3 center { get; }
+        public float radius { get; } = 0.5f;
 
         public override Bounds bounds
         {
@@ -44,7 +43,7 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
-        public float mass { get; set; } = 1;
+        public float mass { get; } = 1;
         public RigidbodyConstraints2D constraints { get; set; }
 
         public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
@@ -53,11 +52,6 @@ namespace UnityEngine
     [System.Flags]
     public enum RigidbodyConstraints2D
     {
-        None = 0,
-        FreezePositionX = 1,
-        FreezePositionY = 2,
-        FreezeRotation = 4,
-        FreezePosition = 3,
-        FreezeAll = 7
+        None = 0
     }
 }

@@ -23,20 +23,15 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption
     {
-        internal GUILayoutOption(string type, float value)
+        internal GUILayoutOption()
         {
-            Type = type;
-            Value = value;
         }
-
-        internal string Type { get; }
-        internal float Value { get; }
     }
 
     public static class GUILayout
     {
-        public static GUILayoutOption Width(float width) => new GUILayoutOption("Width", width);
-        public static GUILayoutOption Height(float height) => new GUILayoutOption("Height", height);
+        public static GUILayoutOption Width(float width) => new GUILayoutOption();
+        public static GUILayoutOption Height(float height) => new GUILayoutOption();
     }
 
     public class GUIContent

@@ -11,7 +11,7 @@ namespace UnityEngine
         private bool _trailsEnabled;
         private MinMaxCurve _trailLifetime = 1f;
 
-        public float startLifetime { get; set; } = 5f;
+        public float startLifetime { get; } = 5f;
         public bool isPlaying { get; private set; }
         public int particleCount => _particles.Count;
         public EmissionModule emission => new EmissionModule(this);
@@ -88,7 +88,6 @@ namespace UnityEngine
                 _system = system;
             }
 
-            public int burstCount => _system._bursts.Count;
             public Burst GetBurst(int index) => _system._bursts[index];
 
             public void SetBurst(int index, Burst burst)

@@ -15,12 +15,6 @@ namespace UnityEngine
 
         private static readonly bool[,] _ignored = new bool[32, 32];
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            _ignored[layer1, layer2] = ignore;
-            _ignored[layer2, layer1] = ignore;
-        }
-
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => _ignored[layer1, layer2];
 
         private static IEnumerable<Collider> Colliders(int layerMask) =>

@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine: renderers, sprites and textures (state only, nothing is drawn).
+// Stand-in for the Unity engine: renderers and sprites (state only, nothing is drawn).
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -13,23 +11,9 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
 
         public override Bounds bounds =>
             sprite == null ? base.bounds : Geometry.WorldBounds(transform, sprite.bounds.center, sprite.bounds.size);
-    }
-
-    public class Texture2D : Object
-    {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
-
-        public int width { get; }
-        public int height { get; }
     }
 
     // A sprite made with no arguments is 100 x 100 pixels at 100 pixels a unit: one unit square.
@@ -42,13 +26,9 @@ namespace UnityEngine
             pixelsPerUnit = 100;
         }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
+        public Rect rect { get; }
+        public Vector2 pivot { get; }
+        public float pixelsPerUnit { get; }
 
         public Bounds bounds
         {
