@@ -12,18 +12,14 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left,
-            Right,
-            Middle
+            Left
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
 
-        public InputButton button { get; set; }
-        public Vector2 position { get; set; }
-        public int pointerId { get; set; } = -1;
+        public InputButton button { get; }
     }
 
     public interface IEventSystemHandler

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: EventSystem (current system, pointer-over test, selection).
+// Stand-in for the Unity engine: EventSystem (current system, pointer-over test; nothing gets selected).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -17,12 +17,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            currentSelectedGameObject = selected;
-        }
+        public GameObject currentSelectedGameObject { get; }
 
         // The stand-in draws no UI and lays out no rects, so no graphic is ever hit under a pointer.
         public bool IsPointerOverGameObject(int pointerId = -1)

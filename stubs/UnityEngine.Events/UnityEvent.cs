@@ -16,16 +16,6 @@ namespace UnityEngine.Events
             _calls += call;
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            _calls -= call;
-        }
-
-        public void RemoveAllListeners()
-        {
-            _calls = null;
-        }
-
         // Listener exceptions reach the caller, as Unity's do.
         public void Invoke()
         {
