@@ -14,11 +14,5 @@ namespace AppsFlyerSDK
             Debug.Log("AppsFlyerTrackerCallbacks.didReceiveConversionData " + conversionData);
             ConversionDataReceived?.Invoke(conversionData);
         }
-
-        public void didReceiveConversionDataWithError(string error)
-        {
-            Debug.Log("AppsFlyerTrackerCallbacks.didReceiveConversionDataWithError " + error);
-            ConversionDataReceiveError?.Invoke(error);
-        }
     }
 }

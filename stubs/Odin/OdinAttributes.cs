@@ -6,10 +6,7 @@ namespace Sirenix.OdinInspector
 {
     public enum TitleAlignments
     {
-        Left,
-        Centered,
-        Right,
-        Split
+        Left
     }
 
     public class TitleAttribute : Attribute

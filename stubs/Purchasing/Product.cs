@@ -7,7 +7,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; }
         public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
 
         internal Product(ProductDefinition definition, ProductMetadata metadata)
         {
@@ -43,7 +42,6 @@ namespace UnityEngine.Purchasing
     public enum PurchaseFailureReason
     {
         ProductUnavailable,
-        UserCancelled,
         PaymentDeclined
     }
 }

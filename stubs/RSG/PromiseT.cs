@@ -25,18 +25,6 @@ namespace RSG
         {
         }
 
-        public Promise(Action<Action<T>, Action<Exception>> resolver)
-        {
-            try
-            {
-                resolver(Resolve, Reject);
-            }
-            catch (Exception e)
-            {
-                Reject(e);
-            }
-        }
-
         public void Resolve(T value)
         {
             Settle(PromiseState.Resolved, value, null);

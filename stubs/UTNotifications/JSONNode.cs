@@ -1,4 +1,4 @@
-// Stand-in for UTNotifications' SimpleJSON node, read over Newtonsoft.Json.
+// Stand-in for UTNotifications' SimpleJSON node, parsed and printed by Newtonsoft.Json.
 using Newtonsoft.Json.Linq;
 
 namespace UTNotifications
@@ -16,10 +16,6 @@ namespace UTNotifications
         {
             return new JSONNode(JToken.Parse(json));
         }
-
-        public JSONNode this[string key] => _token is JObject obj && obj[key] != null ? new JSONNode(obj[key]) : null;
-
-        public string Value => _token is JValue value ? value.ToString() : ToString();
 
         public override string ToString()
         {
