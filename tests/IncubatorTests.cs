@@ -10,6 +10,12 @@ using Xunit;
 
 public class IncubatorTests
 {
+    // A saved incubator slot, under the key of the slot the hatch names.
+    static (string, object) Slot(Hatch hatch)
+    {
+        return ("Incubator_" + hatch.IdIncubator, hatch);
+    }
+
     static int[] Numbers(string shown, string text)
     {
         return Regex.Matches(shown, "TEXT " + text + ": (\\d+)").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
@@ -40,8 +46,8 @@ public class IncubatorTests
     public void FullSlotsOfferSpeedUpAndDrop()
     {
         Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 5000), ("Level", 7),
-            ("Incubator_0", new Hatch(3000, 7, 0, false, DateTime.Now)), ("Incubator_1", new Hatch(25, 1, 1, false, DateTime.Now)),
-            ("Incubator_2", new Hatch(800, 5, 2, false, DateTime.Now))));
+            Slot(new Hatch(3000, 7, 0, false, DateTime.Now)), Slot(new Hatch(25, 1, 1, false, DateTime.Now)),
+            Slot(new Hatch(800, 5, 2, false, DateTime.Now))));
         var scene = UnityEngine.Object.FindObjectOfType<GameScene>();
         var incubator = UnityEngine.Object.FindObjectOfType<IncubatorController>();
         Assert.Null(incubator.GetIncubatorEmpty());
@@ -80,8 +86,8 @@ public class IncubatorTests
     public void SpeedUpCostFollowsTimeLeftAndTooFewCoinsOpensStore()
     {
         Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 100), ("Level", 7),
-            ("Incubator_0", new Hatch(450, 5, 0, false, DateTime.Now)), ("Incubator_1", new Hatch(10, 1, 1, false, DateTime.Now)),
-            ("Incubator_2", new Hatch(14000, 9, 2, false, DateTime.Now))));
+            Slot(new Hatch(450, 5, 0, false, DateTime.Now)), Slot(new Hatch(10, 1, 1, false, DateTime.Now)),
+            Slot(new Hatch(14000, 9, 2, false, DateTime.Now))));
         var prices = Numbers(Play.Run("show"), "_payText");
         // Bronto: 150 coins for 900 s, about half left; Rex: 20 for 30 s, under 12 s left.
         Assert.InRange(prices[0], 72, 75);
@@ -99,8 +105,8 @@ public class IncubatorTests
     public void HatchTimeTicksIsSavedAndCountsTimeAway()
     {
         var file = Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 7),
-            ("Incubator_0", new Hatch(100, 3, 0, false, DateTime.Now.AddSeconds(-60))),
-            ("Incubator_1", new Hatch(5, 2, 1, false, DateTime.Now))));
+            Slot(new Hatch(100, 3, 0, false, DateTime.Now.AddSeconds(-60))),
+            Slot(new Hatch(5, 2, 1, false, DateTime.Now))));
         Assert.Matches("TEXT _timeText: 00:00:(3[5-9]|40)", Play.Run("show"));
         Play.Run("wait 10", "quit");
         var saved = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file));
@@ -120,7 +126,7 @@ public class IncubatorTests
     public void CollectionCountsDistinctStickersAndDuplicates()
     {
         Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 7),
-            ("Incubator_0", new Hatch(0, 1, 0, true, DateTime.Now)), ("Incubator_1", new Hatch(0, 1, 1, true, DateTime.Now))));
+            Slot(new Hatch(0, 1, 0, true, DateTime.Now)), Slot(new Hatch(0, 1, 1, true, DateTime.Now))));
         var shown = Play.Run("call _items0.OnClickReady", "wait 2", "show");
         Assert.Contains("TEXT _textRarity: COMMON DINO!", shown);
         Assert.DoesNotContain("Duplicate", shown);
@@ -137,7 +143,7 @@ public class IncubatorTests
     public void LevelUpResetsXpShowsRewardsRefillsEnergyAndUnlocksSlot()
     {
         Play.Start(Play.Prefs(1, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 0), ("Level", 2),
-            ("Xp", 30), ("Incubator_0", new Hatch(0, 3, 0, true, DateTime.Now))));
+            ("Xp", 30), Slot(new Hatch(0, 3, 0, true, DateTime.Now))));
         Assert.True(UnityEngine.Object.FindObjectsOfType<ItemIncubator>().Single(i => i.Id == 3).IsLock);
         var shown = Play.Run("call _items0.OnClickReady", "wait 2", "call OpenEggPopup.OnClickStick", "wait 3", "show");
         Assert.Contains("POPUP LevelUpPopup", shown);
