@@ -39,8 +39,8 @@ public static class AnimationUtils
         Action onCompleteItem = null,
         Action onCompleteAllItems = null)
     {
-        // One entry per item. Each finished item removes one entry and the values are never read,
-        // so the count is the number of items still running.
+        // One entry per item. Each finished or skipped item removes one entry and the values are
+        // never read, so the count is the number of items still running.
         List<bool> coroutinsHolder = new List<bool>();
         for (int i = 0; i < items.Length; i++)
         {
@@ -78,12 +78,13 @@ public static class AnimationUtils
     {
         if(item == null)
         {
+            coroutinsHolder.RemoveAt(0);
             yield break;
         }
         item.gameObject.SetActive(true);
         float triggetX = motionData.RandomizedRightOffset();
         float randomized_Duration = motionData.RandomizedDuration();
-        Vector3 angleStart = Vector3.zero * motionData.RandomizedStartAngle();
+        Vector3 angleStart = Vector3.forward * motionData.RandomizedStartAngle();
         Vector3 angleDestination = angleStart + Vector3.forward * motionData.RandomizedDestinationAngle();
         Vector3 scaleStart = Vector3.one * motionData.ScaleStart;
         Vector3 scaleEnd = Vector3.one * motionData.ScaleEnd;

@@ -26,7 +26,8 @@ public class LibraryToolsTests
     [Fact]
     public void AtoBItemsFlyAlongTheirCurveAndReportTheEnd()
     {
-        foreach (var pooled in new[] { false, true })
+        // The plain controller without and with an object pool, then the pooled controller.
+        foreach (var (pooled, pool) in new[] { (false, false), (false, true), (true, false) })
         {
             Fresh();
             var camera = Add<Camera>("Main Camera");
@@ -37,14 +38,21 @@ public class LibraryToolsTests
             var bodies = new ItemsBodies();
             Set(bodies, "Bodies", new List<ItemsBody> { new ItemsBody { Name = "Coins", Body = Obj("Coin", null, false) } });
             var preset = ScriptableObject.CreateInstance<MotionPresetScriptable>();
-            preset.Data = new MotionData { Duration = 1, ScaleStart = 1 };
+            preset.Data = new MotionData { Duration = 1, ScaleStart = 1, StartAngleOffset = 90, StartRandomAngle = 0 };
             var a = Obj("A").transform;
             var b = Obj("B").transform;
             b.position = new Vector3(4, 0, 0);
             var anim = Add<Animator>("Anim");
+            AtoBFxController controller = null;
             Engine.Build(() =>
             {
-                var controller = pooled ? Add<PooledAtoBFxController>("Fx") : Add<AtoBFxController>("Fx");
+                controller = pooled ? Add<PooledAtoBFxController>("Fx") : Add<AtoBFxController>("Fx");
+                if (pool)
+                {
+                    var objects = Add<Game.Core.ObjectPool>("Pool");
+                    objects.prefab = item.gameObject;
+                    Set(controller, "_poolItem", objects);
+                }
                 Set(controller, "_bodies", bodies);
                 Set(controller, "_itemBasePrefab", item);
                 Set(controller, "_mainCamera", camera);
@@ -64,11 +72,17 @@ public class LibraryToolsTests
             Assert.All(flying, i => Assert.Equal(1, i.BodyHolder.childCount));
             // Halfway along A (tangent 1 up), B (tangent 1 up): (P0 + 3 P1 + 3 P2 + P3) / 8.
             Assert.All(flying, i => Assert.True(Vector3.Distance(new Vector3(2, 0.75f, 0), i.transform.position) < 0.2f));
+            Assert.All(flying, i => Assert.Equal(90f, i.RotationOffset.localEulerAngles.z, 2));
             Assert.False(anim.GetBool("Collected"));
             Engine.Advance(0.6f);
-            // The plain controller destroys its items; the pooled one keeps them, inactive, for reuse.
-            Assert.All(flying, i => Assert.Equal(pooled, i != null && !i.gameObject.activeSelf));
+            // The plain controller destroys its items unless it has a pool; pools keep them, inactive, for reuse.
+            Assert.All(flying, i => Assert.Equal(pooled || pool, i != null && !i.gameObject.activeSelf));
             Assert.True(anim.GetBool("Collected"));
+            // A type with no body spawns nothing and still reports the end.
+            var ended = false;
+            controller.StartAtoB(2, "Gems", new BezierSegment(Vector3.zero, Vector3.up, Vector3.right, Vector3.up), preset.Data, onCompleteAllItems: () => ended = true);
+            Engine.Advance(0.1f);
+            Assert.True(ended);
         }
     }
 

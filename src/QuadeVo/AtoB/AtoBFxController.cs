@@ -77,8 +77,9 @@ namespace QuadeVo.AtoB
             for (int i = 0; i < count; i++)
             {
                 var item = CreateItem(itemBasePrefab, pos, type); 
-                // Items start inactive at point A.
-                item.gameObject.SetActive(false);
+                // Items start inactive at point A; an unknown type gives null, which the run skips.
+                if (item != null)
+                    item.gameObject.SetActive(false);
                 items.Add(item);
             }
 
@@ -120,7 +121,10 @@ namespace QuadeVo.AtoB
         {
             _allItems.Remove(item);
 
-            Destroy(item.gameObject);
+            if (_poolItem == null)
+                Destroy(item.gameObject);
+            else
+                _poolItem.ReturnObject(item.gameObject);
         }
     }
 }
