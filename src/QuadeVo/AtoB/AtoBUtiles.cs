@@ -46,8 +46,8 @@ namespace QuadeVo.AtoB
         }
 
         /// <summary>
-        /// Returns Vector3.zero when a camera is missing or the canvas is world space, which
-        /// callers cannot tell from a real origin.
+        /// Returns Vector3.zero when a camera is missing, which callers cannot tell from a real
+        /// origin. A world-space canvas already places the point in the world, so it is kept.
         /// </summary>
         public static Vector3 UiSpaceToMainCameraSpace(Camera mainCamera, Vector3 point, Canvas canvas,
             float distanceFromCamera = 5f)
@@ -72,7 +72,7 @@ namespace QuadeVo.AtoB
                     return GetTargetPointUiCameraSpace(mainCamera, point, canvas.worldCamera,
                         distanceFromCamera);
                 default:
-                    return Vector3.zero;
+                    return point;
             }
         }
 
