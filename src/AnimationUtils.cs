@@ -27,6 +27,7 @@ public static class AnimationUtils
             yield return null;
         }
         onProgress(1f);
+        onComplete?.SafeInvoke();
     }
 
 
@@ -88,7 +89,7 @@ public static class AnimationUtils
         Vector3 angleDestination = angleStart + Vector3.forward * motionData.RandomizedDestinationAngle();
         Vector3 scaleStart = Vector3.one * motionData.ScaleStart;
         Vector3 scaleEnd = Vector3.one * motionData.ScaleEnd;
-        item.transform.rotation = new Quaternion(0,0,0,0);
+        item.transform.rotation = Quaternion.identity;
 
         // Waits for this item's whole tween before releasing it.
         yield return mono.StartCoroutine(EvalueteValue(randomized_Duration, progress =>
@@ -128,7 +129,7 @@ public static class AnimationUtils
         Debug.DrawLine(biser.PointA.Point, biser.PointA.Tangent,Color.green);
         Debug.DrawLine(biser.PointB.Point, biser.PointB.Tangent, Color.green);
         Vector3 prev = biser.PointA.Point;
-        for (int i = 0; i < steps; i++)
+        for (int i = 0; i <= steps; i++)
         {
             var next = biser.EvaluatePosition(i / (float)steps);
             Debug.DrawLine(prev, next, Color.blue);

@@ -11,18 +11,18 @@ namespace QuadeVo.AtoB
         public Transform RotationOffset;
         public Transform BodyHolder;
 
-        private bool _isInit;
+        private GameObject _bodyPrefab;
 
         /// <summary>
-        /// The body is built only once per instance. ResetObject leaves _isInit set, so a reused
-        /// item keeps its first body even when given another prefab.
+        /// The body is built again only when the prefab differs from the last one, so a reused
+        /// item keeps its body for the same type and swaps it for another.
         /// </summary>
         public void InitBody(GameObject prefab)
         {
-            if (_isInit)
+            if (_bodyPrefab == prefab)
                 return;
 
-            _isInit = true;
+            _bodyPrefab = prefab;
             
             ClearHolder();
             Instantiate(prefab, BodyHolder.position, BodyHolder.rotation, BodyHolder);

@@ -42,7 +42,7 @@ namespace QuadeVo.AtoB
         /// </summary>
         public Quaternion EvaluateRotation(float progress)
         {
-            return Quaternion.LookRotation( EvaluatePosition(progress) - EvaluatePosition(progress + PROGRESS_OFFSET));
+            return Quaternion.LookRotation( EvaluatePosition(progress + PROGRESS_OFFSET) - EvaluatePosition(progress));
         }
 
         /// <summary>
