@@ -27,6 +27,7 @@ public static class AnimationUtils
             yield return null;
         }
         onProgress(1f);
+        onComplete?.SafeInvoke();
     }
 
 
@@ -39,8 +40,8 @@ public static class AnimationUtils
         Action onCompleteItem = null,
         Action onCompleteAllItems = null)
     {
-        // One entry per item. Each finished item removes one entry and the values are never read,
-        // so the count is the number of items still running.
+        // One entry per item. Each finished or skipped item removes one entry and the values are
+        // never read, so the count is the number of items still running.
         List<bool> coroutinsHolder = new List<bool>();
         for (int i = 0; i < items.Length; i++)
         {
@@ -78,16 +79,17 @@ public static class AnimationUtils
     {
         if(item == null)
         {
+            coroutinsHolder.RemoveAt(0);
             yield break;
         }
         item.gameObject.SetActive(true);
         float triggetX = motionData.RandomizedRightOffset();
         float randomized_Duration = motionData.RandomizedDuration();
-        Vector3 angleStart = Vector3.zero * motionData.RandomizedStartAngle();
+        Vector3 angleStart = Vector3.forward * motionData.RandomizedStartAngle();
         Vector3 angleDestination = angleStart + Vector3.forward * motionData.RandomizedDestinationAngle();
         Vector3 scaleStart = Vector3.one * motionData.ScaleStart;
         Vector3 scaleEnd = Vector3.one * motionData.ScaleEnd;
-        item.transform.rotation = new Quaternion(0,0,0,0);
+        item.transform.rotation = Quaternion.identity;
 
         // Waits for this item's whole tween before releasing it.
         yield return mono.StartCoroutine(EvalueteValue(randomized_Duration, progress =>
@@ -127,7 +129,7 @@ public static class AnimationUtils
         Debug.DrawLine(biser.PointA.Point, biser.PointA.Tangent,Color.green);
         Debug.DrawLine(biser.PointB.Point, biser.PointB.Tangent, Color.green);
         Vector3 prev = biser.PointA.Point;
-        for (int i = 0; i < steps; i++)
+        for (int i = 0; i <= steps; i++)
         {
             var next = biser.EvaluatePosition(i / (float)steps);
             Debug.DrawLine(prev, next, Color.blue);
