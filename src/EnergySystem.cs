@@ -63,13 +63,12 @@ public class EnergySystem : MonoBehaviour
     {
         Energy.Energy += energyToAdd;
 
-        // Only the part that exceeds the cap is reported to analytics, not the amount that was
-        // actually added.
+        // Past the cap, only the part that fits under it is reported as added.
         if(Energy.Energy >= Config.Instance.gameSettings.MaxEnergy)
         {
             var overAddEnergy = (Energy.Energy - Config.Instance.gameSettings.MaxEnergy);
             Energy.Energy = Config.Instance.gameSettings.MaxEnergy;
-            AnalyticsManager.SendEnergyUpdate(overAddEnergy, "Free_Economy");
+            AnalyticsManager.SendEnergyUpdate(energyToAdd - overAddEnergy, "Free_Economy");
         }
         else
         {
@@ -146,9 +145,8 @@ public class EnergySystem : MonoBehaviour
         {
             var a = PlayerPrefs.GetString("Energy");
             Debug.Log("Load " + a);
-            // An empty or missing key leaves Energy null, and the methods that change energy then
-            // throw.
-            Energy = JsonConvert.DeserializeObject<EnergySettings>(a);
+            // An empty or missing key starts from the start energy, as a first launch does.
+            Energy = JsonConvert.DeserializeObject<EnergySettings>(a) ?? new EnergySettings(Config.Instance.gameSettings.StartEnergy, DateTime.Now.AddSeconds(Config.Instance.gameSettings.EnergyPerSeconds));
         }
     }
 

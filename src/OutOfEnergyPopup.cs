@@ -148,6 +148,7 @@ public class OutOfEnergyPopup : Popup
                 EnergyRvData data = new EnergyRvData();
                 data.WatchedRv++;
                 data.Date = DateTime.Now.AddHours(24);
+                _rvData = data;
                 PlayerPrefs.SetString("EnergyRv", JsonConvert.SerializeObject(data).ToString());
             }
             else
@@ -155,6 +156,7 @@ public class OutOfEnergyPopup : Popup
                 _rvData.WatchedRv++;
                 PlayerPrefs.SetString("EnergyRv", JsonConvert.SerializeObject(_rvData).ToString());
             }
+            _rvBlocked = _rvData.WatchedRv >= 3;
             AnalyticsManager.SendEnergyUpdate(1, "RV");
         }
     }
@@ -186,6 +188,7 @@ public class OutOfEnergyPopup : Popup
     private void CheckRewardVideoButton()
     {
         if (_counterCountinue <= _enableRvUntilXContinue
+            && !_rvBlocked
             && Config.Instance
             && Config.Instance.energySystem.Energy.Energy >= _minEnergyForRv
             && Config.Instance.energySystem.Energy.Energy <= _maxEnergyForRv

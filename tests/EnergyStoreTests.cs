@@ -45,6 +45,12 @@ public class EnergyStoreTests
         Play.Start(Play.Prefs(4, DateTime.Now.AddSeconds(-1250), ("Coins", 500)));
         Assert.Contains("TEXT _energyText: 5/5", Play.Run("show"));
         Play.Run("quit");
+
+        // A later launch with no saved energy starts with the start energy.
+        Play.Start("{\"Init\": 1, \"Tutorial\": 1, \"Level\": 1}");
+        Assert.Contains("TEXT _energyText: 5/5", Play.Run("show"));
+        Assert.Contains("STATE Play", Play.Run("call GameScene.OnClickPlay", "wait 1", "show"));
+        Play.Run("quit");
     }
 
     [Fact]
@@ -66,6 +72,15 @@ public class EnergyStoreTests
         rv = JsonConvert.SerializeObject(new EnergyRvData { WatchedRv = 3, Date = DateTime.Now.AddMinutes(-1) });
         Play.Start(Play.Prefs(0, DateTime.Now.AddMinutes(5), ("Coins", 500), ("EnergyRv", rv)));
         Assert.Contains("TEXT _energyText: 1/5", Play.Run("call GameScene.OnClickPlay", "wait 1", "click _rvButton", "wait 1", "show"));
+        Play.Run("quit");
+
+        // Three videos in one popup that needs four energy are all counted; then the button goes.
+        Play.Start(Play.Prefs(0, DateTime.Now.AddMinutes(5), ("Coins", 500)));
+        var scene = UnityEngine.Object.FindObjectOfType<GameScene>();
+        scene.OpenPopup<OutOfEnergyPopup>("Popups/OutOfEnergyPopup", popup => popup.Set(scene, 4, 0));
+        Play.Run("wait 1", "click _rvButton", "wait 1", "click _rvButton", "wait 1", "click _rvButton", "wait 1");
+        Assert.Equal(3, JsonConvert.DeserializeObject<EnergyRvData>(PlayerPrefs.GetString("EnergyRv")).WatchedRv);
+        Assert.Contains("No active object _rvButton", Play.Run("click _rvButton"));
         Play.Run("quit");
     }
 
