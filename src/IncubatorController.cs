@@ -47,7 +47,7 @@ public class IncubatorController : MonoBehaviour
         {
             GoToBottom();
         }
-        if (Input.GetKeyUp(KeyCode.C))
+        if (GameConfiguration.DebugMode && Input.GetKeyUp(KeyCode.C) && GetIncubatorEmpty() != null)
         {
             AddEggToIncubator(EggType.Common ,GetIncubatorEmpty());
         }
@@ -209,7 +209,7 @@ public class IncubatorController : MonoBehaviour
     private Sticker GetRandomStick(int rarity)
     {
         Sticker sticker = null;
-        Debug.Log("GetRandomStick Rarity = " +  rarity + " Tutorial is on? " + TutorialManager.Instance.IsTutorialOn);
+        Debug.Log("GetRandomStick Rarity = " +  rarity + " Tutorial is on? " + (TutorialManager.Instance != null && TutorialManager.Instance.IsTutorialOn));
         var rarityEgg = PlayerPrefs.GetInt("RarityEgg") == 1;
         if (TutorialManager.Instance != null && TutorialManager.Instance.IsTutorialOn)
         {

@@ -42,6 +42,7 @@ public class ItemIncubator : MonoBehaviour
     public Action<int> OnSpeedUpChanged;
     private Image _bg;
     public bool IsFree;
+    private bool _isCountingDown;
 
     private void Awake()
     {
@@ -314,11 +315,15 @@ public class ItemIncubator : MonoBehaviour
 
     /// <summary>
     /// With enough coins or a free egg it finishes the hatch and spends coins; otherwise the Hatch
-    /// callback opens the store through OnOpenEgg. A normal tap first animates the timer down;
-    /// SpeedUp finishes at once.
+    /// callback opens the store through OnOpenEgg. A normal tap first animates the timer down, and
+    /// a tap while it runs does nothing; SpeedUp finishes at once.
     /// </summary>
     public void OnClickPay()
     {
+        if (_isCountingDown)
+        {
+            return;
+        }
         var coins = PlayerPrefs.GetInt("Coins");
         var coinsCalculate = CalculateCoinsToUnlock();
         if (CheckCoins() || IsFree)
@@ -332,8 +337,10 @@ public class ItemIncubator : MonoBehaviour
             else
             {
                 AnalyticsManager.SendSpeedUp(GameUtils.GetNameByRarity(Sticker.Rarity), coinsCalculate, false);
+                _isCountingDown = true;
                 StartCoroutine(CountDownTime(() =>
                 {
+                    _isCountingDown = false;
                     _hatch.IsCompleted = true;
                     OnCountDownCompleted(coinsCalculate);
                 }));
@@ -411,10 +418,10 @@ public class ItemIncubator : MonoBehaviour
     {
         _isSpeededUp = true;
         Debug.Log("SpeedUp");
+        // Checked before OnClickPay spends the coins and clears the free flag.
+        var paid = CheckCoins() || IsFree;
         OnClickPay();
-        // Checked after OnClickPay, when coins have already been spent, so it is against the lower
-        // balance.
-        if (CheckCoins() && onSticked != null)
+        if (paid && onSticked != null)
         {
             onSticked();
         }

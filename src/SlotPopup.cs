@@ -83,6 +83,7 @@ public class SlotPopup : Popup
         if (_incobator != null)
         {
             _incobator.Ready -= OnItemChange;
+            _incobator.OnSpeedUpChanged -= OnCoinsChange;
         }
     }
 
@@ -100,7 +101,7 @@ public class SlotPopup : Popup
 
     private void Exit()
     {
-        if (_incobator.OnSpeedUpChanged != null)
+        if (_incobator != null && _incobator.OnSpeedUpChanged != null)
         {
             _incobator.OnSpeedUpChanged -= OnCoinsChange;
         }
@@ -117,9 +118,9 @@ public class SlotPopup : Popup
 
     public void OnClickHatch()
     {
-        _incobator.OnSpeedUpChanged -= OnCoinsChange;
         if (_incobator != null)
         {
+            _incobator.OnSpeedUpChanged -= OnCoinsChange;
             _incobator.ReadyEgg(() =>
             {
                 Debug.Log("OnClickHatch");

@@ -28,7 +28,8 @@ public class IncubatorTests
         var shown = Play.Run("call GameScene.OnClickOpenDebugMode", "call DebugModePopup.AddEgg", "call DebugModePopup.Close", "wait 1", "show");
         Assert.Matches("TEXT _timeText: \\d\\d:\\d\\d:\\d\\d", shown);
         var price = Numbers(shown, "_payText").Single();
-        Play.Run("call _items0.OnClickPay", "wait 1", "call _items0.OnClickReady", "wait 2");
+        // A second tap while the time runs down pays nothing more.
+        Play.Run("call _items0.OnClickPay", "wait 0.1", "call _items0.OnClickPay", "wait 1", "call _items0.OnClickReady", "wait 2");
         Assert.Equal(5000 - price, PlayerPrefs.GetInt("Coins"));
         shown = Play.Run("show");
         Assert.Contains("POPUP OpenEggPopup", shown);
@@ -45,7 +46,8 @@ public class IncubatorTests
     [Fact]
     public void FullSlotsOfferSpeedUpAndDrop()
     {
-        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 5000), ("Level", 7),
+        // 20 coins cover the cheapest speed-up once, not twice.
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("RarityEgg", 1), ("Coins", 20), ("Level", 7),
             Slot(new Hatch(3000, 7, 0, false, DateTime.Now)), Slot(new Hatch(25, 1, 1, false, DateTime.Now)),
             Slot(new Hatch(800, 5, 2, false, DateTime.Now))));
         var scene = UnityEngine.Object.FindObjectOfType<GameScene>();
@@ -62,7 +64,7 @@ public class IncubatorTests
         var cheapest = Numbers(shown, "_payText")[1];
         Assert.Equal(cheapest, Numbers(shown, "_coinsToSpeedUp").Single());
         shown = Play.Run("click _speedUpButton", "wait 2", "show");
-        Assert.Equal(5000 - cheapest, PlayerPrefs.GetInt("Coins"));
+        Assert.Equal(20 - cheapest, PlayerPrefs.GetInt("Coins"));
         Assert.Contains("POPUP OpenEggPopup", shown);
         shown = Play.Run("call OpenEggPopup.OnClickStick", "wait 2", "show");
         Assert.True(cleared);
@@ -176,6 +178,11 @@ public class IncubatorTests
         Assert.DoesNotContain(Manager.Instance.Scheduled, n => n.Id == 1);
         Play.Run("call _items0.OnClickPay", "wait 1", "call _items0.OnClickReady", "wait 1");
         Assert.DoesNotContain(Manager.Instance.Scheduled, n => n.Id == 0);
+
+        // With no tutorial manager an egg still goes into a free slot.
+        UnityEngine.Object.Destroy(TutorialManager.Instance.gameObject);
+        Play.Run("wait 0.1");
+        Assert.True(incubator.AddEggToIncubator(EggType.Common, incubator.GetIncubatorEmpty()));
         Play.Run("quit");
     }
 
