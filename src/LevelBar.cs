@@ -17,8 +17,6 @@ public class LevelBar : MonoBehaviour
     {
         if (Config.Instance)
         {
-            // Config.Instance is null-checked only for the subscribe; the fill and progress lines
-            // below use it regardless.
             Config.Instance.levelSystem.Subscribe(LevelChanged);
         }
 
@@ -28,8 +26,11 @@ public class LevelBar : MonoBehaviour
         var xp = PlayerPrefs.GetInt("Xp");
         _levelText.text = level.ToString();
         // Fill is saved Xp over the current level's Xp, e.g. 30 of 120 fills 0.25.
-        _fillImage.fillAmount = (float) xp / Config.Instance.levelSystem.Level.Xp;
-        _progressText.text = xp + "/" + Config.Instance.levelSystem.Level.Xp;
+        if (Config.Instance)
+        {
+            _fillImage.fillAmount = (float) xp / Config.Instance.levelSystem.Level.Xp;
+            _progressText.text = xp + "/" + Config.Instance.levelSystem.Level.Xp;
+        }
     }
 
     private void LevelChanged(int level, int xp, int levelXp)

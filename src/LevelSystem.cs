@@ -48,6 +48,7 @@ public class LevelSystem : MonoBehaviour
         {
             var level1 = PlayerPrefs.GetInt("Level");
             Debug.Log($"AddXp Level = {level1} Amount =  {amount}");
+            return;
         }
 
         Debug.Log("Add XP " + amount);

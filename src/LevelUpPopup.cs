@@ -37,10 +37,11 @@ public class LevelUpPopup : Popup
 
     private void Set(Level prevLevel, Level level)
     {
-        if (prevLevel != null || level != null)
+        if (prevLevel == null || level == null)
         {
             _coinsText.text = "";
             _extraMovesText.text = "";
+            return;
         }
 
         if (level.HeadStart > prevLevel.HeadStart)

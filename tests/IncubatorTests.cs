@@ -161,6 +161,13 @@ public class IncubatorTests
         Play.Run("call LevelUpPopup.OnClickClose", "wait 1");
         Assert.Equal(150, PlayerPrefs.GetInt("Coins"));
         Play.Run("quit");
+
+        // At level 1 there is no previous level to compare with; the popup still opens.
+        using var sink = new Sink();
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10)), "--analytics", sink.Url);
+        UnityEngine.Object.FindObjectOfType<GameScene>().OpenPopup<LevelUpPopup>("Popups/LevelUpPopup");
+        Assert.NotEmpty(sink.Wait("Popup_Opened", 1, e => (string)e["Popup_Type"] == "Level Up"));
+        Play.Run("quit");
     }
 
     [Fact]
