@@ -292,6 +292,20 @@ public class LibraryToolsTests
         Assert.NotNull(LoadBackgroundUtil.LoadMonsterSelectionBackground());
     }
 
+    public class Wheel
+    {
+        public int Size;
+    }
+
+    public class Vehicle
+    {
+        public Wheel Front;
+    }
+
+    public class Truck : Vehicle
+    {
+    }
+
     [Fact]
     public void SmallUtilitiesComputeWhatTheySay()
     {
@@ -325,6 +339,8 @@ public class LibraryToolsTests
         Assert.True(typeof(float).IsNumericType());
         Assert.False(typeof(string).IsNumericType());
         Assert.Contains(typeof(Vector3).GetAllFields(), f => f.Name == "x");
+        Assert.Contains(typeof(Truck).GetAllFields(), f => f.Name == "Size");
+        Assert.DoesNotContain(typeof(Truck).GetAllFields(null, false), f => f.Name == "Size");
         var called = 0;
         Action both = () => throw new Exception("first");
         both += () => called++;

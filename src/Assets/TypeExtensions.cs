@@ -75,7 +75,7 @@ namespace Assets
                 }
             }
             // The result is built lazily, so reflection runs when the caller enumerates it.
-            return fis.Concat(nestedFIs).Concat(GetAllFields(t.BaseType, typeToStop));
+            return fis.Concat(nestedFIs).Concat(GetAllFields(t.BaseType, typeToStop, getFirstLevelNestedClassesFields));
         }
     }
 }
