@@ -280,6 +280,13 @@ public class LibraryToolsTests
         Input.SetMouseButton(0, true);
         Engine.Step();
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        // One that wakes past the window hands the screen back at once; a touch keeps it awake again.
+        Object.Destroy(Object.FindObjectOfType<ScreenTimeoutManager>().gameObject);
+        Engine.Step();
+        Add<ScreenTimeoutManager>("Late");
+        Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
+        Engine.Step();
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 
         var hider = Add<HideFlagUtil>("Hidden");
         var child = Obj("Child", hider.transform);

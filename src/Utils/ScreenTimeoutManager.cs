@@ -55,8 +55,8 @@ namespace Utils
         private void Setup()
         {
             SetSleepTimeout(SleepTimeoutType.NeverSleep);
-            StartCoroutine(CheckIfMaxAllowedNoInputTimePassed());
             _maxAllowedNoInputTimePassed += OnMaxAllowedNoInputTimePassed;
+            StartCoroutine(CheckIfMaxAllowedNoInputTimePassed());
         }
 
         private void SetSleepTimeout(SleepTimeoutType sleepTimeoutType)
