@@ -168,6 +168,21 @@ public class LibraryTests
         target.SetActive(true);
         Engine.Advance(0.6f);
         Assert.Equal(new[] { "active", "waited" }, log.Where(l => !l.StartsWith("worked")));
+
+        // A task that failed, run again, settles with the new run's result.
+        var tries = 0;
+        var retry = new ThreadedTask<string>(() => ++tries == 1 ? throw new Exception("busy") : "again");
+        foreach (var attempt in new[] { new Promise<string>(), new Promise<string>() })
+        {
+            attempt.Then(log.Add);
+            retry.Run(attempt);
+            for (var i = 0; i < 500 && attempt.CurState == PromiseState.Pending; i++)
+            {
+                Thread.Sleep(2);
+                Engine.Step();
+            }
+        }
+        Assert.Equal("again", log.Last());
     }
 
     public class Spark : PoolableMonoBehaviour<Spark>

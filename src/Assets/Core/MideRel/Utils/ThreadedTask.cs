@@ -38,6 +38,8 @@ namespace Assets.Core.MideRel.Utils
             if ( _coroutine != null )
                 throw new Exception("Attempted to run threaded task while it's already running.");
 
+            _result = null;
+            _error = null;
             // StartCoroutine is a Unity call, so Run must be called from the main thread.
             _coroutine = global::MideRel.Utils.DalbeNia.HelperGameObject.StartCoroutine(RunInternal(promise, timeout));
         }
@@ -60,6 +62,8 @@ namespace Assets.Core.MideRel.Utils
                 }
             });
             thread.Start();
+            // The first check waits a frame, so Run has stored _coroutine before it is cleared below.
+            yield return null;
             // Real time keeps running when Time.timeScale is 0, so a paused game still times out.
             float stopTime = Time.realtimeSinceStartup + timeout;
             // A null result does not end the wait early; the loop then runs until the thread
