@@ -183,6 +183,16 @@ public class LibraryTests
             }
         }
         Assert.Equal("again", log.Last());
+
+        // A load that a single load undoes times out; a later call loads the scene again.
+        SceneManager.LoadScene("Menu");
+        Engine.Step();
+        Assert.True(SceneUtil.TryLoadSceneAdditive(2));
+        SceneManager.LoadScene("Menu");
+        Engine.Advance(6);
+        Assert.True(SceneUtil.TryLoadSceneAdditive(2));
+        Engine.Step();
+        Assert.True(SceneUtil.IsSceneLoaded(2));
     }
 
     public class Spark : PoolableMonoBehaviour<Spark>

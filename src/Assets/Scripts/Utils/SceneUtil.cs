@@ -65,7 +65,7 @@ namespace Assets.Scripts.Utils
 			}
 			
 			// Set before loading so repeat calls in the same frame don't load the scene twice. It
-			// is cleared only once WaitForScene sees the scene loaded.
+			// is cleared once WaitForScene sees the scene loaded or gives up on it.
 			_sceneLoading[sceneIndex] = true;
 			if(loadAsync)
 			{
@@ -78,7 +78,9 @@ namespace Assets.Scripts.Utils
 				SceneManager.LoadScene(sceneIndex, loadSceneMode);
 			}
 
-			WaitForScene(sceneIndex).Done(() => { _sceneLoading[sceneIndex] = false; });
+			var wait = WaitForScene(sceneIndex);
+			wait.Catch(exception => { _sceneLoading[sceneIndex] = false; });
+			wait.Done(() => { _sceneLoading[sceneIndex] = false; });
 			return true;
 		}
 
