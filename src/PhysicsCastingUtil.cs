@@ -118,10 +118,9 @@ public static class PhysicsCastingUtil
             return null;
         }
         
-        // The dot-product threshold falls linearly with angle rather than following its cosine.
-        // For example, 45 gives 0.5 (about 60 degrees off forward), and 90 gives 0, which is a
-        // full half-space.
-        var minDot = 1f - angle / 90f;
+        // The dot-product threshold is the cosine of the angle. For example, 45 gives about 0.71,
+        // and 90 gives 0, which is a full half-space.
+        var minDot = (float)Math.Cos(angle * Mathf.Deg2Rad);
         var originForward = rotation * Vector3.forward;
         var list = new List<Collider>();
         for (var i = 0; i < colliders.Length; i++)
@@ -222,8 +221,8 @@ public static class PhysicsCastingUtil
     public static void DrawConeGizmos(Vector3 origin, Quaternion rotation, float range, float angle)
     {
         var forward = rotation * Vector3.forward;
-        // The drawn rays are plus and minus angle degrees from forward, which does not match the
-        // dot threshold used by ConeCast.
+        // The drawn rays are plus and minus angle degrees from forward, as ConeCast's dot
+        // threshold accepts.
         var leftLimitQuaternion = Quaternion.AngleAxis(-angle, Vector3.up);
         var rightLimitQuaternion = Quaternion.AngleAxis(angle, Vector3.up);
         var leftLimitRotation = leftLimitQuaternion * forward;

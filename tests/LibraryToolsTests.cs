@@ -96,6 +96,7 @@ public class LibraryToolsTests
         Assert.Same(crate, PhysicsCastingUtil.SphereCast(new Vector3(0, 0, 3), 1.5f).Single());
         Assert.Same(crate, PhysicsCastingUtil.ConeCast(Vector3.zero, Quaternion.identity, 10, 30).Single());
         Assert.Empty(PhysicsCastingUtil.ConeCast(Vector3.zero, Quaternion.Euler(0, 180, 0), 10, 30));
+        Assert.Empty(PhysicsCastingUtil.ConeCast(Vector3.zero, Quaternion.Euler(0, 55, 0), 10, 45));
         var box = Add<PhysicsCastData>("Reach");
         Set(box, "_type", PhysicsCastType.Box);
         Set(box, "_boxSize", new Vector2(1, 2));
