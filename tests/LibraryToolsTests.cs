@@ -332,6 +332,9 @@ public class LibraryToolsTests
         Assert.Equal("1", lazy.Value);
         Assert.Equal("1", lazy.Value);
         Assert.Equal(1, made);
+        var empty = new JellyLazy<string>();
+        Assert.Null(empty.Value);
+        Assert.Null(empty.Value);
         Assert.Equal(new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc), DateTimeUtil.FromUnixTimestamp(86400));
         DateTimeUtil.SetUnixDateTime(new DateTime(2000, 1, 1));
         Assert.InRange(DateTimeUtil.UnixDateTimeNow, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 0, 0, 5));

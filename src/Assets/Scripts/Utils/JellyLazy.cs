@@ -16,7 +16,7 @@ namespace Assets.Scripts.Utils
         {
             get
             {
-                if (_value == null)
+                if (_value == null && _lazyFactoryMethod != null)
                 {
                     _value = _lazyFactoryMethod();
                     // The factory is dropped after its one use so that whatever it captured can be
