@@ -95,7 +95,7 @@ public static class GameUtils
 
 	public static float GetTimeEffect(Animator animator)
 	{
-		return animator.GetCurrentAnimatorClipInfo(0).Length;
+		return animator.GetCurrentAnimatorStateInfo(0).length;
 	}
 
 	public static T RandomEnumValue<T>()
