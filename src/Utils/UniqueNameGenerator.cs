@@ -70,7 +70,7 @@ namespace Utils
             var addNumber = Random.Range(0, 4) == 0; 
             
             return $"{name}" +
-                   $"{(hasCapital ? ((char)Random.Range(65, 90)).ToString() : string.Empty)}" + 
+                   $"{(hasCapital ? ((char)Random.Range(65, 91)).ToString() : string.Empty)}" + 
                    $"{(addNumber ? Random.Range(1, 1000).ToString() : string.Empty)}"; 
         }
 
