@@ -18,6 +18,7 @@ namespace Assets.Scripts.Utils
 			if(prefabs == null || prefabs.Length == 0)
 			{
 				Debug.LogErrorFormat("ResourceManager: No concrete prefabs of type '{0}' found in directory '{1}'.", typeof(TConcrete), resourceDirectory);
+				_prefabs = new Dictionary<TType, TConcrete>();
 				return;
 			}
 
