@@ -25,7 +25,7 @@ namespace Utils
             while (true)
             {
                 var elapsed = TimeSpan.FromSeconds(Time.time - startTime);
-                text.text = TimeSpanUtil.GetMinutesFormattedTime(elapsed);
+                text.text = elapsed.TotalHours >= 1 ? TimeSpanUtil.GetFormattedTime(elapsed) : TimeSpanUtil.GetMinutesFormattedTime(elapsed);
                 yield return _waitForSecond;
             }
         }
