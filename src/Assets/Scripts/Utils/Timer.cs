@@ -129,7 +129,7 @@ namespace Assets.Scripts.Utils
 				return false;
 			}
 			
-			while (_lastTickTime > 1f)
+			while (_lastTickTime >= 1f)
 			{
 				_lastTickTime--;
 				RemainingTime--;
