@@ -158,10 +158,11 @@ public class Cooldown : MonoBehaviour, IActivateable
 
     public void SetCooldownRatio(float ratio)
     {
+        // Rescales remaining time from the current cooldown, for example base 2, remaining 1,
+        // ratio 0.5 gives cooldown 1 and remaining 0.5, and the same ratio again keeps both. A zero
+        // cooldown has nothing remaining.
+        _currentCooldown = _cooldownTime > 0 ? _currentCooldown / _cooldownTime * ratio * _originalCooldown : 0;
         _cooldownTime = _originalCooldown * ratio;
-        // Scales remaining time by the ratio, for example base 2, remaining 1, ratio 0.5 gives
-        // cooldown 1 and remaining 0.5.
-        _currentCooldown = _currentCooldown / _originalCooldown * ratio * _originalCooldown;
     }
 
     private void Update()
