@@ -96,10 +96,10 @@ namespace Assets.Scripts.Utils
 			Collider[] tempCols;
 
 			if (collisionMask == -1) {
-				tempCols = Physics.OverlapBox(center, bounds.ToVector3() * 0.5f, Quaternion.identity);
+				tempCols = Physics.OverlapBox(center, bounds.ToVector3(), Quaternion.identity);
 			}
 			else {
-				tempCols = Physics.OverlapBox(center, bounds.ToVector3() * 0.5f, Quaternion.identity, collisionMask);
+				tempCols = Physics.OverlapBox(center, bounds.ToVector3(), Quaternion.identity, collisionMask);
 			}
 			
 			foreach(var col in tempCols) {
