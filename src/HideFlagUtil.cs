@@ -24,7 +24,7 @@ public class HideFlagUtil : MonoBehaviour
 				child.gameObject.hideFlags = hideFlags;
 			}
 		}
-		else
+		else if (includeParent)
 		{
 			gameObject.hideFlags = hideFlags;
 		}
