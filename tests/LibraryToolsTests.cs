@@ -110,6 +110,7 @@ public class LibraryToolsTests
         Assert.Same(crate, PhysicsCastingUtil.SphereCast(new Vector3(0, 0, 3), 1.5f).Single());
         Assert.Same(crate, PhysicsCastingUtil.ConeCast(Vector3.zero, Quaternion.identity, 10, 30).Single());
         Assert.Empty(PhysicsCastingUtil.ConeCast(Vector3.zero, Quaternion.Euler(0, 180, 0), 10, 30));
+        Assert.Empty(PhysicsCastingUtil.ConeCast(Vector3.zero, Quaternion.Euler(0, 55, 0), 10, 45));
         var box = Add<PhysicsCastData>("Reach");
         Set(box, "_type", PhysicsCastType.Box);
         Set(box, "_boxSize", new Vector2(1, 2));
@@ -294,6 +295,13 @@ public class LibraryToolsTests
         Input.SetMouseButton(0, true);
         Engine.Step();
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
+        // One that wakes past the window hands the screen back at once; a touch keeps it awake again.
+        Object.Destroy(Object.FindObjectOfType<ScreenTimeoutManager>().gameObject);
+        Engine.Step();
+        Add<ScreenTimeoutManager>("Late");
+        Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
+        Engine.Step();
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
 
         var hider = Add<HideFlagUtil>("Hidden");
         var child = Obj("Child", hider.transform);
@@ -304,6 +312,20 @@ public class LibraryToolsTests
         Assert.NotNull(LoadBackgroundUtil.LoadMonstryBackground());
         Assert.NotNull(LoadBackgroundUtil.LoadArmySelectionBackground());
         Assert.NotNull(LoadBackgroundUtil.LoadMonsterSelectionBackground());
+    }
+
+    public class Wheel
+    {
+        public int Size;
+    }
+
+    public class Vehicle
+    {
+        public Wheel Front;
+    }
+
+    public class Truck : Vehicle
+    {
     }
 
     [Fact]
@@ -324,6 +346,9 @@ public class LibraryToolsTests
         Assert.Equal("1", lazy.Value);
         Assert.Equal("1", lazy.Value);
         Assert.Equal(1, made);
+        var empty = new JellyLazy<string>();
+        Assert.Null(empty.Value);
+        Assert.Null(empty.Value);
         Assert.Equal(new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc), DateTimeUtil.FromUnixTimestamp(86400));
         DateTimeUtil.SetUnixDateTime(new DateTime(2000, 1, 1));
         Assert.InRange(DateTimeUtil.UnixDateTimeNow, new DateTime(2000, 1, 1), new DateTime(2000, 1, 1, 0, 0, 5));
@@ -339,6 +364,8 @@ public class LibraryToolsTests
         Assert.True(typeof(float).IsNumericType());
         Assert.False(typeof(string).IsNumericType());
         Assert.Contains(typeof(Vector3).GetAllFields(), f => f.Name == "x");
+        Assert.Contains(typeof(Truck).GetAllFields(), f => f.Name == "Size");
+        Assert.DoesNotContain(typeof(Truck).GetAllFields(null, false), f => f.Name == "Size");
         var called = 0;
         Action both = () => throw new Exception("first");
         both += () => called++;
