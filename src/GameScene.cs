@@ -1295,6 +1295,9 @@ public class GameScene : BaseScene, ICheckNeighbor
                         });
                         yield return new WaitUntil(() => !wait);
                         State = GameState.Busy;
+                        // A dropped egg has already fallen; an egg for a cleared slot is waited for
+                        // below until it lands.
+                        wait = incubator != null;
                     }
                     Egg egg = tile as Egg;
                     egg.PlayCollect(this, incubator, () =>
@@ -1310,10 +1313,10 @@ public class GameScene : BaseScene, ICheckNeighbor
                             {
                                 _incubatorController.Close(1.5f);
                             }
+                            AnalyticsManager.SendEggCollected(egg.EggType.ToString(), "Holder", _countContinue);
                         }
                         wait = false;
                         tile.ReturnToPool();
-                        AnalyticsManager.SendEggCollected(egg.EggType.ToString(), "Holder", _countContinue);
                     });
                     yield return new WaitUntil(() => !wait);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -12,7 +13,8 @@ public class RoundTests
     static readonly string[] Base = Enumerable.Range(0, 8).Select(i => i % 2 == 0 ? "bybybyby" : "ybybybyb").ToArray();
 
     // Lays a crafted board (rows top first, ending on the bottom row) over the round's own, with
-    // tiles from the scene's pools: colour letters as in `show`, C a bronze chest, X a bomb.
+    // tiles from the scene's pools: colour letters as in `show`, C a bronze chest, E a common egg,
+    // X a bomb.
     static void Board(params string[] rows)
     {
         var scene = Object.FindObjectOfType<GameScene>();
@@ -33,6 +35,7 @@ public class RoundTests
                     continue;
                 }
                 var tile = letter == 'C' ? scene.GetCollectTile(ChestType.Bronze)
+                    : letter == 'E' ? scene.GetCollectTile(EggType.Common)
                     : letter == 'X' ? scene.GetBoosterTile(BoosterType.Bomb)
                     : scene.GetColorTile((TileType)"byrogpu".IndexOf(letter));
                 tile.Coordinate = new Vector2Int(c, y);
@@ -118,6 +121,26 @@ public class RoundTests
         Assert.Equal(0, Count(blast, 'X'));
         Assert.Equal(3, Count(blast, 'u'));
         Assert.DoesNotContain("EXCEPTION", blast);
+    }
+
+    [Fact]
+    public void EggBesideAPopWaitsForTheSlotClearedForItOrIsDropped()
+    {
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("Coins", 5000), ("Level", 2),
+            ("Incubator_0", new Hatch(3000, 7, 0, false, DateTime.Now)), ("Incubator_1", new Hatch(25, 1, 1, false, DateTime.Now)),
+            ("Incubator_2", new Hatch(800, 5, 2, false, DateTime.Now))));
+        Play.Run("call GameScene.OnClickPlay", "wait 1");
+        Board(Crafted("E.......", "ooo....o"));
+        Assert.Contains("POPUP SlotPopup", Tap(7, 3));
+        // A slot cleared by a speed-up takes the egg: the turn goes on once it has landed.
+        Play.Run("click _speedUpButton", "wait 1", "call OpenEggPopup.OnClickStick", "wait 0.7");
+        Assert.Contains("STATE Busy", Play.Run("show"));
+        Assert.Contains("STATE Play", Play.Run("wait 1.5", "show"));
+
+        // A dropped egg is reported once, as dropped.
+        Board(Crafted("E.......", "ooo....o"));
+        Assert.Contains("POPUP SlotPopup", Tap(7, 3));
+        Assert.Single(Regex.Matches(LobbyTests.Printed("click _dropButton", "wait 3"), "SendEggCollected"));
     }
 
     [Fact]
