@@ -122,6 +122,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     int _tilesPopped;
     int _countMoves;
     bool _gotEgg;
+    bool _busyForPopup;
     GameData _gameData;
     private List<Tile> _tilesNotExist = new List<Tile>();
     /// <summary>
@@ -177,15 +178,20 @@ public class GameScene : BaseScene, ICheckNeighbor
 
 
     /// <summary>
-    /// Returns to Play only when the last open popup is closing. The short delay stops the tap that
-    /// closed the popup from also reaching the board.
+    /// Returns to Play only when the last open popup is closing and a popup made the scene Busy;
+    /// a popup closed during a pop chain leaves the chain to end it. The short delay stops the tap
+    /// that closed the popup from also reaching the board.
     /// </summary>
     public override void ClosePopup()
     {
-        if (State == GameState.Busy && currentPopups.Count <= 1)
+        if (State == GameState.Busy && _busyForPopup && currentPopups.Count <= 1)
         {
             Debug.Log("ClosePopup State Play");
             _ = StartCoroutine(UnlockState(GameState.Play, 0.7f));
+        }
+        if (currentPopups.Count <= 1)
+        {
+            _busyForPopup = false;
         }
         base.ClosePopup();
     }
@@ -199,6 +205,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         if (State == GameState.Play)
         {
             State = GameState.Busy;
+            _busyForPopup = true;
         }
         Debug.Log("Open popup " + popupName);
         base.OpenPopup<T>(popupName, onOpened, darkenBackground);

@@ -249,6 +249,13 @@ public class RoundTests
         var bottom = Base.Select((row, i) => i < 3 ? row.Remove(5, 1).Insert(5, ".") : i < 6 ? row.Remove(5, 1).Insert(5, "p") : row);
         Board(new[] { "p......." }.Concat(bottom).ToArray());
         Assert.Equal(4, Count(Tap(0, 5), 'p'));
+
+        // The store opened and closed while the pops run leaves the board locked until they end:
+        // here the egg beside the group is still on its way to a slot.
+        Board(Crafted("E.......", "ooo....o"));
+        Play.Run("tap 7", Move, "tap 3", Move, "call BuyCoinsBar.OnBuyButtonPressed", "call StorePopup.Close", "wait 0.9");
+        Assert.Contains("STATE Busy", Play.Run("show"));
+        Assert.Contains("STATE Play", Play.Run("wait 2", "show"));
     }
 
     [Fact]
