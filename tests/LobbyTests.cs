@@ -93,6 +93,8 @@ public class LobbyTests
         Play.Run("call DebugModePopup.Close", "call GameScene.OnClickPlay", "wait 1", "tap 0", "wait 0.5", "tap 3", "wait 1");
         var report = Uri.UnescapeDataString(Printed("call GameScene.OnClickOpenDebugMode", "call DebugModePopup.ReportBug"));
         Assert.Matches("OpenURL mailto:.*\"Seed\":\\d+.*\"Type\":0,\"Column\":0.*\"Type\":1,\"Column\":3", report);
+        // The recorded log keeps each message, not only its type.
+        Assert.Matches("\"Log\":\"[^\"]*Log\\\\nSendGameStart", report);
 
         Play.Run("call DebugModePopup.ClearCache");
         Assert.Equal("", Play.Run("prefs"));

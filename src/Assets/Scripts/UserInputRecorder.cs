@@ -165,12 +165,12 @@ namespace Assets.Scripts
             if (type == LogType.Error || type == LogType.Exception)
             {
                 _recording.Log += "\n  @@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@ \n" + DateTime.Now.ToLongTimeString() + ": " +
-                                  type + "\n" + logType;
+                                  type + "\n" + log + "\n" + logType;
             }
             else if(type != LogType.Warning)
             {
                 _recording.Log += "\n" + DateTime.Now.ToLongTimeString() + ": " +
-                                  type + "\n" + logType;
+                                  type + "\n" + log + "\n" + logType;
             }
         }
     }
