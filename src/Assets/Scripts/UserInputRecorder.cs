@@ -59,6 +59,7 @@ namespace Assets.Scripts
 
         void OnDestroy()
         {
+            Application.logMessageReceivedThreaded -= LogCallback;
             var scene = FindObjectOfType<GameScene>();
             if (scene == null)
             {
@@ -67,7 +68,6 @@ namespace Assets.Scripts
             scene.PickedUp -= OnPickedUp;
             scene.Dropped -= OnDropped;
             scene.Started -= OnStartGame;
-            Application.logMessageReceivedThreaded -= LogCallback;
         }
 
         public void Replay(UserRecording recording)
