@@ -22,7 +22,7 @@ public class Chest : TileCollect
             var chestCoins =  Config.Instance.gameSettings.ChestEconomy
                 .FirstOrDefault(c => c.Type == ChestType);
             // The inspector values for CoinsMin and CoinsMax are kept when no entry matches.
-            if (!chestCoins.Equals(null))
+            if (chestCoins.Type == ChestType)
             {
                 CoinsMax = chestCoins.MaxCoins;
                 CoinsMin = chestCoins.MinCoins;

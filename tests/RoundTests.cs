@@ -121,6 +121,16 @@ public class RoundTests
         Assert.Equal(0, Count(blast, 'X'));
         Assert.Equal(3, Count(blast, 'u'));
         Assert.DoesNotContain("EXCEPTION", blast);
+
+        // With no economy entry for its type, a chest keeps its own coin range.
+        Play.Start(Played);
+        Play.Run("click Close", "call GameScene.OnClickPlay", "wait 1");
+        Config.Instance.gameSettings.ChestEconomy.Clear();
+        Board(Crafted("C......."));
+        var own = Object.FindObjectOfType<Chest>();
+        own.CoinsMin = 60;
+        own.CoinsMax = 61;
+        Assert.Equal("60", Text(Play.Run("tap 0", "wait 1", "show"), "_coinText"));
     }
 
     [Fact]
