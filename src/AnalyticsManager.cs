@@ -40,10 +40,17 @@ public static class AnalyticsManager {
 		_version = Application.version;
 		//GetIP
 		IPHostEntry host;
-		host = Dns.GetHostEntry(Dns.GetHostName());
 		// The last address in the resolved list is reported as the IP. This is a synchronous DNS
-		// lookup during startup.
-		_ip = host.AddressList[host.AddressList.Length-1].ToString();
+		// lookup during startup; offline, when it fails or resolves nothing, the IP stays empty.
+		try
+		{
+			host = Dns.GetHostEntry(Dns.GetHostName());
+			_ip = host.AddressList[host.AddressList.Length-1].ToString();
+		}
+		catch (Exception)
+		{
+			_ip = "";
+		}
 		_IDFA =  MideRel.PriteRix.PriteRixUtil.GetAdvertisingIdentifier(); 
 		_gameID = gameID;
 		// Each call adds another handler, so a second Init would send every attribution payload
