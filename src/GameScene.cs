@@ -1739,7 +1739,8 @@ public class GameScene : BaseScene, ICheckNeighbor
 
 
     /// <summary>
-    /// Takes (x, y) as separate arguments, and Grid is read as [x, …].
+    /// Takes (x, y) as separate arguments and returns the nearest tile below that cell in its
+    /// column, read as Grid[row, column].
     /// </summary>
     public Tile GetBottomNeighbor(int x, int y)
     {
@@ -1749,15 +1750,15 @@ public class GameScene : BaseScene, ICheckNeighbor
             return null;
         }
 
-        for (int i = 0; i < Size.y; i++, y++)
+        for (int i = 0; i < Size.y; i++)
         {
             if (y + i >= Size.y)
             {
                 return null;
             }
-            if (Grid[x, i + y] != null)
+            if (Grid[i + y, x] != null)
             {
-                return Grid[x, i + y];
+                return Grid[i + y, x];
 
             }
         }

@@ -247,6 +247,10 @@ public class RoundTests
         Play.Start(Played);
         Play.Run("click Close", "call GameScene.OnClickPlay", "wait 1");
         Board(Crafted(".u......", "oo....oo"));
+        // The tile below a cell is the nearest one down its column.
+        var scene = Object.FindObjectOfType<GameScene>();
+        Assert.Same(scene.Grid[13, 1], scene.GetBottomNeighbor(1, 2));
+        Assert.Same(scene.Grid[14, 0], scene.GetBottomNeighbor(0, 2));
         var three = Tap(7, 2);
         Assert.Equal(4, Count(three, 'o'));
         Assert.Equal("500", Text(three, "_numCoinsText"));
