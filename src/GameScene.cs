@@ -1609,6 +1609,10 @@ public class GameScene : BaseScene, ICheckNeighbor
                 {
                     end.y = i + 1 - tile.Size.y;
                 }
+                else
+                {
+                    return end;
+                }
             }
             else
             {
