@@ -145,4 +145,21 @@ public class LobbyTests
         Play.Run("wait 0.5");
         Assert.False(cover);
     }
+
+    [Fact]
+    public void AnimatedButtonHiddenDuringItsPressTakesTheNextTap()
+    {
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)));
+        var button = new GameObject("Animated").AddComponent<Animator>().gameObject.AddComponent<AnimatedButton>();
+        var clicks = 0;
+        button.onClick.AddListener(() => clicks++);
+        var tap = new UnityEngine.EventSystems.PointerEventData(null);
+        Play.Run("wait 0.1");
+        button.OnPointerClick(tap);
+        button.gameObject.SetActive(false);
+        button.gameObject.SetActive(true);
+        button.OnPointerClick(tap);
+        Play.Run("wait 0.2");
+        Assert.Equal(1, clicks);
+    }
 }

@@ -28,14 +28,20 @@ namespace Game.Core
             base.Start();
             animator = GetComponent<Animator>();
         }
+        // Hiding the button stops the pending click, so the next tap must not be blocked by it.
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+            processingPress = false;
+        }
         // Do this when the mouse is clicked over the selectable object this script is attached to.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button != PointerEventData.InputButton.Left || interactable == false) // Only a left mouse button click on an interactable button counts.
                 return; // Ignore the click otherwise.
 
-            // processingPress blocks repeat taps until the delayed invoke finishes, so a fast
-            // double tap fires onClick once.
+            // processingPress blocks repeat taps until the delayed invoke finishes or the button is
+            // hidden, so a fast double tap fires onClick once.
             if (!processingPress) {
                 processingPress = true;
                 Press();
