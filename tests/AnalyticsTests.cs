@@ -145,6 +145,12 @@ public class AnalyticsTests
         Assert.Equal("u9", SoomlaTracebackEditorScript.GetConfigValue("Traceback", "UserId"));
         Assert.Equal("u9", SoomlaTracebackEditorScript.Instance.TracebackSettings["Soomla.Traceback.Traceback.UserId"]);
         Assert.Null(SoomlaTracebackEditorScript.GetConfigValue("Traceback", "Missing"));
+        // Assigning the pairs replaces the stored ones.
+        var settings = SoomlaTracebackEditorScript.Instance.TracebackSettings;
+        var pairs = typeof(ObjectDictionary).GetProperty("KeyValuePairs", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+        var count = settings.values.Count;
+        pairs.SetValue(settings, pairs.GetValue(settings));
+        Assert.Equal(count, settings.values.Count);
         Play.Run("quit");
     }
 }

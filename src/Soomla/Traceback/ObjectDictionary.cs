@@ -37,6 +37,7 @@ namespace Soomla.Traceback
 				}
 				else
 				{
+					this.values = new List<ObjectKvp>();
 					foreach (UnityKeyValuePair<string, string> keyValuePair in value)
 					{
 						this.values.Add(this.ConvertUkvp(keyValuePair));
