@@ -122,6 +122,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     int _tilesPopped;
     int _countMoves;
     bool _gotEgg;
+    bool _busyForPopup;
     GameData _gameData;
     private List<Tile> _tilesNotExist = new List<Tile>();
     /// <summary>
@@ -177,15 +178,20 @@ public class GameScene : BaseScene, ICheckNeighbor
 
 
     /// <summary>
-    /// Returns to Play only when the last open popup is closing. The short delay stops the tap that
-    /// closed the popup from also reaching the board.
+    /// Returns to Play only when the last open popup is closing and a popup made the scene Busy;
+    /// a popup closed during a pop chain leaves the chain to end it. The short delay stops the tap
+    /// that closed the popup from also reaching the board.
     /// </summary>
     public override void ClosePopup()
     {
-        if (State == GameState.Busy && currentPopups.Count <= 1)
+        if (State == GameState.Busy && _busyForPopup && currentPopups.Count <= 1)
         {
             Debug.Log("ClosePopup State Play");
             _ = StartCoroutine(UnlockState(GameState.Play, 0.7f));
+        }
+        if (currentPopups.Count <= 1)
+        {
+            _busyForPopup = false;
         }
         base.ClosePopup();
     }
@@ -199,6 +205,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         if (State == GameState.Play)
         {
             State = GameState.Busy;
+            _busyForPopup = true;
         }
         Debug.Log("Open popup " + popupName);
         base.OpenPopup<T>(popupName, onOpened, darkenBackground);
@@ -1295,6 +1302,9 @@ public class GameScene : BaseScene, ICheckNeighbor
                         });
                         yield return new WaitUntil(() => !wait);
                         State = GameState.Busy;
+                        // A dropped egg has already fallen; an egg for a cleared slot is waited for
+                        // below until it lands.
+                        wait = incubator != null;
                     }
                     Egg egg = tile as Egg;
                     egg.PlayCollect(this, incubator, () =>
@@ -1310,10 +1320,10 @@ public class GameScene : BaseScene, ICheckNeighbor
                             {
                                 _incubatorController.Close(1.5f);
                             }
+                            AnalyticsManager.SendEggCollected(egg.EggType.ToString(), "Holder", _countContinue);
                         }
                         wait = false;
                         tile.ReturnToPool();
-                        AnalyticsManager.SendEggCollected(egg.EggType.ToString(), "Holder", _countContinue);
                     });
                     yield return new WaitUntil(() => !wait);
 
@@ -1599,6 +1609,10 @@ public class GameScene : BaseScene, ICheckNeighbor
                 {
                     end.y = i + 1 - tile.Size.y;
                 }
+                else
+                {
+                    return end;
+                }
             }
             else
             {
@@ -1729,7 +1743,8 @@ public class GameScene : BaseScene, ICheckNeighbor
 
 
     /// <summary>
-    /// Takes (x, y) as separate arguments, and Grid is read as [x, …].
+    /// Takes (x, y) as separate arguments and returns the nearest tile below that cell in its
+    /// column, read as Grid[row, column].
     /// </summary>
     public Tile GetBottomNeighbor(int x, int y)
     {
@@ -1739,15 +1754,15 @@ public class GameScene : BaseScene, ICheckNeighbor
             return null;
         }
 
-        for (int i = 0; i < Size.y; i++, y++)
+        for (int i = 0; i < Size.y; i++)
         {
             if (y + i >= Size.y)
             {
                 return null;
             }
-            if (Grid[x, i + y] != null)
+            if (Grid[i + y, x] != null)
             {
-                return Grid[x, i + y];
+                return Grid[i + y, x];
 
             }
         }

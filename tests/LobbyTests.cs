@@ -93,6 +93,8 @@ public class LobbyTests
         Play.Run("call DebugModePopup.Close", "call GameScene.OnClickPlay", "wait 1", "tap 0", "wait 0.5", "tap 3", "wait 1");
         var report = Uri.UnescapeDataString(Printed("call GameScene.OnClickOpenDebugMode", "call DebugModePopup.ReportBug"));
         Assert.Matches("OpenURL mailto:.*\"Seed\":\\d+.*\"Type\":0,\"Column\":0.*\"Type\":1,\"Column\":3", report);
+        // The recorded log keeps each message, not only its type.
+        Assert.Matches("\"Log\":\"[^\"]*Log\\\\nSendGameStart", report);
 
         Play.Run("call DebugModePopup.ClearCache");
         Assert.Equal("", Play.Run("prefs"));
@@ -142,5 +144,22 @@ public class LobbyTests
         Assert.Contains("SCENE StartScene", Play.Run("show"));
         Play.Run("wait 0.5");
         Assert.False(cover);
+    }
+
+    [Fact]
+    public void AnimatedButtonHiddenDuringItsPressTakesTheNextTap()
+    {
+        Play.Start(Play.Prefs(5, DateTime.Now.AddSeconds(90)));
+        var button = new GameObject("Animated").AddComponent<Animator>().gameObject.AddComponent<AnimatedButton>();
+        var clicks = 0;
+        button.onClick.AddListener(() => clicks++);
+        var tap = new UnityEngine.EventSystems.PointerEventData(null);
+        Play.Run("wait 0.1");
+        button.OnPointerClick(tap);
+        button.gameObject.SetActive(false);
+        button.gameObject.SetActive(true);
+        button.OnPointerClick(tap);
+        Play.Run("wait 0.2");
+        Assert.Equal(1, clicks);
     }
 }

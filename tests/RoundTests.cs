@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -12,7 +13,8 @@ public class RoundTests
     static readonly string[] Base = Enumerable.Range(0, 8).Select(i => i % 2 == 0 ? "bybybyby" : "ybybybyb").ToArray();
 
     // Lays a crafted board (rows top first, ending on the bottom row) over the round's own, with
-    // tiles from the scene's pools: colour letters as in `show`, C a bronze chest, X a bomb.
+    // tiles from the scene's pools: colour letters as in `show`, C a bronze chest, E a common egg,
+    // X a bomb.
     static void Board(params string[] rows)
     {
         var scene = Object.FindObjectOfType<GameScene>();
@@ -33,6 +35,7 @@ public class RoundTests
                     continue;
                 }
                 var tile = letter == 'C' ? scene.GetCollectTile(ChestType.Bronze)
+                    : letter == 'E' ? scene.GetCollectTile(EggType.Common)
                     : letter == 'X' ? scene.GetBoosterTile(BoosterType.Bomb)
                     : scene.GetColorTile((TileType)"byrogpu".IndexOf(letter));
                 tile.Coordinate = new Vector2Int(c, y);
@@ -118,6 +121,36 @@ public class RoundTests
         Assert.Equal(0, Count(blast, 'X'));
         Assert.Equal(3, Count(blast, 'u'));
         Assert.DoesNotContain("EXCEPTION", blast);
+
+        // With no economy entry for its type, a chest keeps its own coin range.
+        Play.Start(Played);
+        Play.Run("click Close", "call GameScene.OnClickPlay", "wait 1");
+        Config.Instance.gameSettings.ChestEconomy.Clear();
+        Board(Crafted("C......."));
+        var own = Object.FindObjectOfType<Chest>();
+        own.CoinsMin = 60;
+        own.CoinsMax = 61;
+        Assert.Equal("60", Text(Play.Run("tap 0", "wait 1", "show"), "_coinText"));
+    }
+
+    [Fact]
+    public void EggBesideAPopWaitsForTheSlotClearedForItOrIsDropped()
+    {
+        Play.Start(Play.Prefs(5, DateTime.Now.AddMinutes(10), ("Coins", 5000), ("Level", 2),
+            ("Incubator_0", new Hatch(3000, 7, 0, false, DateTime.Now)), ("Incubator_1", new Hatch(25, 1, 1, false, DateTime.Now)),
+            ("Incubator_2", new Hatch(800, 5, 2, false, DateTime.Now))));
+        Play.Run("call GameScene.OnClickPlay", "wait 1");
+        Board(Crafted("E.......", "ooo....o"));
+        Assert.Contains("POPUP SlotPopup", Tap(7, 3));
+        // A slot cleared by a speed-up takes the egg: the turn goes on once it has landed.
+        Play.Run("click _speedUpButton", "wait 1", "call OpenEggPopup.OnClickStick", "wait 0.7");
+        Assert.Contains("STATE Busy", Play.Run("show"));
+        Assert.Contains("STATE Play", Play.Run("wait 1.5", "show"));
+
+        // A dropped egg is reported once, as dropped.
+        Board(Crafted("E.......", "ooo....o"));
+        Assert.Contains("POPUP SlotPopup", Tap(7, 3));
+        Assert.Single(Regex.Matches(LobbyTests.Printed("click _dropButton", "wait 3"), "SendEggCollected"));
     }
 
     [Fact]
@@ -214,6 +247,10 @@ public class RoundTests
         Play.Start(Played);
         Play.Run("click Close", "call GameScene.OnClickPlay", "wait 1");
         Board(Crafted(".u......", "oo....oo"));
+        // The tile below a cell is the nearest one down its column.
+        var scene = Object.FindObjectOfType<GameScene>();
+        Assert.Same(scene.Grid[13, 1], scene.GetBottomNeighbor(1, 2));
+        Assert.Same(scene.Grid[14, 0], scene.GetBottomNeighbor(0, 2));
         var three = Tap(7, 2);
         Assert.Equal(4, Count(three, 'o'));
         Assert.Equal("500", Text(three, "_numCoinsText"));
@@ -226,6 +263,13 @@ public class RoundTests
         var bottom = Base.Select((row, i) => i < 3 ? row.Remove(5, 1).Insert(5, ".") : i < 6 ? row.Remove(5, 1).Insert(5, "p") : row);
         Board(new[] { "p......." }.Concat(bottom).ToArray());
         Assert.Equal(4, Count(Tap(0, 5), 'p'));
+
+        // The store opened and closed while the pops run leaves the board locked until they end:
+        // here the egg beside the group is still on its way to a slot.
+        Board(Crafted("E.......", "ooo....o"));
+        Play.Run("tap 7", Move, "tap 3", Move, "call BuyCoinsBar.OnBuyButtonPressed", "call StorePopup.Close", "wait 0.9");
+        Assert.Contains("STATE Busy", Play.Run("show"));
+        Assert.Contains("STATE Play", Play.Run("wait 2", "show"));
     }
 
     [Fact]

@@ -59,6 +59,7 @@ namespace Assets.Scripts
 
         void OnDestroy()
         {
+            Application.logMessageReceivedThreaded -= LogCallback;
             var scene = FindObjectOfType<GameScene>();
             if (scene == null)
             {
@@ -67,7 +68,6 @@ namespace Assets.Scripts
             scene.PickedUp -= OnPickedUp;
             scene.Dropped -= OnDropped;
             scene.Started -= OnStartGame;
-            Application.logMessageReceivedThreaded -= LogCallback;
         }
 
         public void Replay(UserRecording recording)
@@ -165,12 +165,12 @@ namespace Assets.Scripts
             if (type == LogType.Error || type == LogType.Exception)
             {
                 _recording.Log += "\n  @@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@ \n" + DateTime.Now.ToLongTimeString() + ": " +
-                                  type + "\n" + logType;
+                                  type + "\n" + log + "\n" + logType;
             }
             else if(type != LogType.Warning)
             {
                 _recording.Log += "\n" + DateTime.Now.ToLongTimeString() + ": " +
-                                  type + "\n" + logType;
+                                  type + "\n" + log + "\n" + logType;
             }
         }
     }
