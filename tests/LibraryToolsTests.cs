@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Assets._3rd_Party.MideRel.External_Utils;
 using Assets._3rd_Party.MideRel.Utils.Strategy_Picker;
-using Assets._3rd_party.MideRel.External_Utils.Animation;
+using Assets._3rd_Party.MideRel.External_Utils.Animation;
 using Assets;
 using Assets.Plugins.MideRel.Utils.Physics;
 using Assets.Scripts.Interfaces;

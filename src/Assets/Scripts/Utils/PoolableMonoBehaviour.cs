@@ -1,4 +1,4 @@
-using Assets._3rd_party.MideRel.External_Utils.ObjectPool;
+using Assets._3rd_Party.MideRel.External_Utils.ObjectPool;
 using Assets.Scripts.Utils.ObjectPool;
 using UnityEngine;
 

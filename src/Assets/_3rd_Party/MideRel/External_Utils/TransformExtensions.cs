@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace Assets._3rd_party.MideRel.External_Utils
+namespace Assets._3rd_Party.MideRel.External_Utils
 {
     /// <summary>
     /// Utility extension methods for Transforms.

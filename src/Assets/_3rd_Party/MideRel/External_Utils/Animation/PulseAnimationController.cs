@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets._3rd_party.MideRel.External_Utils.Animation
+namespace Assets._3rd_Party.MideRel.External_Utils.Animation
 {
     /// <summary>
     /// A controller that animates scale-pulsation in the object it's attached to by given parameters.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets._3rd_party.MideRel.External_Utils.ObjectPool
+namespace Assets._3rd_Party.MideRel.External_Utils.ObjectPool
 {
     /// <summary>
     /// Base Monobehaviour that is poolable
