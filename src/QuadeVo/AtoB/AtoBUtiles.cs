@@ -14,8 +14,7 @@ namespace QuadeVo.AtoB
             var preparedPointA = PreparePoint(inputPointA, mainCamera, distance);
             var preparedPointB = PreparePoint(inputPointB, mainCamera, distance);
 
-            var segment = new BezierSegment(preparedPointA, preparedPointB);
-            return segment;
+            return new BezierSegment(preparedPointA, preparedPointB);
         }
 
         /// <summary>

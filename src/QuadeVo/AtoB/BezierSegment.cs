@@ -57,9 +57,7 @@ namespace QuadeVo.AtoB
             var locationAB1 = Vector3.LerpUnclamped(locationA1, locationA2, progress);
             var locationAB2 = Vector3.LerpUnclamped(locationA2, locationA3, progress);
 
-            var result = Vector3.LerpUnclamped(locationAB1, locationAB2, progress);
-
-            return result;
+            return Vector3.LerpUnclamped(locationAB1, locationAB2, progress);
         }
     }
 }

@@ -57,8 +57,7 @@ namespace Assets.Scripts.Utils
 			}
 
 			// Always spawned with identity rotation.
-			var gameObject = Object.Instantiate(prefab, position, Quaternion.identity);
-			return gameObject;
+			return Object.Instantiate(prefab, position, Quaternion.identity);
 		}
 
 		public TConcrete GetPrefab(TType type)
