@@ -8,14 +8,14 @@ namespace Assets.Scripts.Utils
 		/// Intersects the infinite lines through each point pair, not the segments, using the form
 		/// A*x + B*y = C.
 		/// </summary>
-		public static Vector2? GetLineIntersectionPoint (Vector2 point1Start, Vector2 point1End, Vector2 point2Start, Vector2 point3End)
+		public static Vector2? GetLineIntersectionPoint (Vector2 point1Start, Vector2 point1End, Vector2 point2Start, Vector2 point2End)
 		{
 			float A1 = point1End.y - point1Start.y;
 			float B1 = point1Start.x - point1End.x;
 			float C1 = A1 * point1Start.x + B1 * point1Start.y;
 
-			float A2 = point3End.y - point2Start.y;
-			float B2 = point2Start.x - point3End.x;
+			float A2 = point2End.y - point2Start.y;
+			float B2 = point2Start.x - point2End.x;
 			float C2 = A2 * point2Start.x + B2 * point2Start.y;
 
 			float denominator = A1 * B2 - A2 * B1;
