@@ -160,17 +160,17 @@ namespace Assets.Scripts
         /// <summary>
         /// Per Unity's callback signature, the second argument is the stack trace.
         /// </summary>
-        private void LogCallback(string log, string logType, LogType type)
+        private void LogCallback(string log, string stackTrace, LogType type)
         {
             if (type == LogType.Error || type == LogType.Exception)
             {
                 _recording.Log += "\n  @@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@ \n" + DateTime.Now.ToLongTimeString() + ": " +
-                                  type + "\n" + log + "\n" + logType;
+                                  type + "\n" + log + "\n" + stackTrace;
             }
             else if(type != LogType.Warning)
             {
                 _recording.Log += "\n" + DateTime.Now.ToLongTimeString() + ": " +
-                                  type + "\n" + log + "\n" + logType;
+                                  type + "\n" + log + "\n" + stackTrace;
             }
         }
     }
