@@ -44,8 +44,8 @@ namespace Utils
         /// </summary>
         public static string GenerateBotName()
         {
-            var randomLongName = Random.Range(0, 2) == 0;
-            if (!randomLongName)
+            var usePlainName = Random.Range(0, 2) == 0;
+            if (!usePlainName)
                 return InternalGenerateDescriptiveName();
 
             return InternalGenerateName();
