@@ -7,9 +7,9 @@ namespace Assets.Scripts.Utils
 
         private IValue[] m_Values;
 
-        public OperationDivision(IValue[] mValues)
+        public OperationDivision(IValue[] aValues)
         {
-            this.m_Values = mValues;
+            this.m_Values = aValues;
         }
 
         public float Value

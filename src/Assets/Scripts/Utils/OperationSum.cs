@@ -32,14 +32,14 @@ namespace Assets.Scripts.Utils
             {
                 // Each addition rounds operands and result to five decimals, so the total can
                 // differ from an unrounded sum.
-                float _Value = 0;
+                float sum = 0;
 
                 foreach (IValue value in m_Values)
                 {
-                    _Value = FloatUtil.SafeFloatAddition(_Value, value.Value);
+                    sum = FloatUtil.SafeFloatAddition(sum, value.Value);
                 }
 
-                return _Value;
+                return sum;
             }
         }
 
