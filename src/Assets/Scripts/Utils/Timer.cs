@@ -46,13 +46,13 @@ namespace Assets.Scripts.Utils
 			}
 			else
 			{
-				var timeSinceResume = DateTime.Now - _timePaused;
+				var pausedDuration = DateTime.Now - _timePaused;
 
 				// Backwards, because Dispose removes entries during the loop.
 				for (var i = Timers.Count - 1; i >= 0; i--)
 				{
 					var timer = Timers[i];
-					timer.Update((float) timeSinceResume.TotalSeconds);
+					timer.Update((float) pausedDuration.TotalSeconds);
 				
 					if (timer.Finished)
 					{
