@@ -86,7 +86,7 @@ namespace QuadeVo.AtoB
             return items.ToArray();
         }
         
-        protected virtual AtoBItem CreateItem(AtoBItem itemBodyPrefab, Vector3 startPosition, string type)
+        protected virtual AtoBItem CreateItem(AtoBItem itemBasePrefab, Vector3 startPosition, string type)
         {
             // An unknown type returns null before anything is taken from the pool or instantiated.
             GameObject currentBody = _bodies.GetBody(type);
@@ -100,7 +100,7 @@ namespace QuadeVo.AtoB
             // position here.
             if (_poolItem == null)
             {
-                item = Instantiate(itemBodyPrefab.gameObject, startPosition, Quaternion.identity);
+                item = Instantiate(itemBasePrefab.gameObject, startPosition, Quaternion.identity);
             }
             else
             {

@@ -8,13 +8,13 @@ namespace QuadeVo.AtoB
         /// <summary>
         /// An unknown type returns null before the pool is touched, so no instance is taken.
         /// </summary>
-        protected override AtoBItem CreateItem(AtoBItem itemBodyPrefab, Vector3 startPosition, string type)
+        protected override AtoBItem CreateItem(AtoBItem itemBasePrefab, Vector3 startPosition, string type)
         {
             var prefab = _bodies.GetBody(type);
             if (prefab == null)
                 return null;
             
-            var item = ObjectPool<AtoBItem>.GetOrCreatePool(itemBodyPrefab, 0, 0, false, transform).Get();
+            var item = ObjectPool<AtoBItem>.GetOrCreatePool(itemBasePrefab, 0, 0, false, transform).Get();
             // Pooled instances keep their last transform, so position, rotation and scale are
             // reset.
             item.transform.position = startPosition;
