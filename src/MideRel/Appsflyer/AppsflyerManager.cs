@@ -18,7 +18,7 @@ namespace MideRel.Appsflyer
         public const string DEFAULT_LOGGER_PREFIX = "AppsflyerManager";
         private const string APPSFLYER_TRACKER_CALLBACKS_COMPONENT_NAME = "AppsFlyerTrackerCallbacks";
 
-        private readonly IJalsaVioger _logger;
+        private readonly ILogger _logger;
 
         private AppsFlyerTrackerCallbacks _appsflyerTrackerCallbacks;
         private readonly IAppsFlyerProvider _appsflyerProvider;
@@ -61,7 +61,7 @@ namespace MideRel.Appsflyer
         /// </summary>
         private List<Action<AppsflyerConversionData>> _conversionDataCallbacks = new List<Action<AppsflyerConversionData>>();
 
-        public AppsflyerManager(IAppsFlyerProvider appsflyerProvider, IJalsaVioger logger)
+        public AppsflyerManager(IAppsFlyerProvider appsflyerProvider, ILogger logger)
         {
             _appsflyerProvider = appsflyerProvider;
             _logger = logger;

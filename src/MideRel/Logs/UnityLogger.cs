@@ -6,7 +6,7 @@ namespace MideRel.Logs
     /// Logs through Unity's Debug, each line led by the prefix; with args the message is a
     /// string.Format pattern.
     /// </summary>
-    public class UnityLogger : IJalsaVioger
+    public class UnityLogger : ILogger
     {
         private readonly string _prefix;
 

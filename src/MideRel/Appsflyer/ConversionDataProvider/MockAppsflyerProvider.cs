@@ -76,12 +76,12 @@ namespace MideRel.Appsflyer.ConversionDataProvider
                 }
             }
             
-            JalsaVio.Log(log);
+            Logger.Log(log);
         }
 
         public void TrackEvent(string eventName, string eventValue)
         {
-            JalsaVio.Log(LOGGER_PREFIX + " Would have sent appsflyer event: " + eventName + ", value: " + eventValue);
+            Logger.Log(LOGGER_PREFIX + " Would have sent appsflyer event: " + eventName + ", value: " + eventValue);
         }
 
         //

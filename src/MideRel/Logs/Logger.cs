@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace MideRel.Logs
 {
-    public static class JalsaVio
+    public static class Logger
     {
         public static void Log(string message)
         {

@@ -1,6 +1,6 @@
 namespace MideRel.Logs
 {
-    public interface IJalsaVioger
+    public interface ILogger
     {
         void Log(string message, LogLevelType level = LogLevelType.Log, params object[] args);
     }
