@@ -11,13 +11,13 @@ namespace Soomla.Traceback.Singletons
 	{
 		#region Public Properties
 		// Need to add CachedTransfrom property, since the normal Transform property counts on the component being on a gameObject
-		public Transform CachedTransform { get { return cashedTransform ?? (cashedTransform = transform); } }
+		public Transform CachedTransform { get { return cachedTransform ?? (cachedTransform = transform); } }
 		#endregion
 		
 		#region Private Member Data
 		//														   This is used along with a (null coalescing) operator. This is a way
 		//													         of declaring that if cachedTranform is null, use 'transform'
-		private Transform cashedTransform; //⟵ The most important creepy, yet important trick in the book!
+		private Transform cachedTransform; //⟵ The most important creepy, yet important trick in the book!
 		#endregion
 		
 		#region MonoBehaviour Members
