@@ -60,16 +60,16 @@ namespace Soomla.Traceback
 		{
 			// Keys match by string equality; a null value removes an existing entry, otherwise the
 			// entry is replaced at the same index.
-			int num = this.values.FindIndex((ObjectKvp x) => x.Key == k);
-			if (num != -1)
+			int index = this.values.FindIndex((ObjectKvp x) => x.Key == k);
+			if (index != -1)
 			{
 				if (v != null)
 				{
-					this.values[num] = new ObjectKvp(k, v);
+					this.values[index] = new ObjectKvp(k, v);
 				}
 				else
 				{
-					this.values.RemoveAt(num);
+					this.values.RemoveAt(index);
 				}
 			}
 			else
