@@ -58,10 +58,7 @@ namespace MideRel.Appsflyer
             {
                 return;
             }
-            string appID = "";
-            appID = BundleId;
-
-            appsFlyerManager = new AppsflyerManager(GetAppsFlyerProvider(appID));
+            appsFlyerManager = new AppsflyerManager(GetAppsFlyerProvider(BundleId));
 
             appsFlyerManager.Initialize();
             // The callback is queued before the request is sent, so it receives this request's
