@@ -185,11 +185,11 @@ public static class AnalyticsManager {
 		SendEvent (Event);
 	}
 
-	public static void SendEnergyUpdate(int energyGot , string triggerdBy){
-		Debug.Log("SendEnergyUpdate  " + energyGot + "  " + triggerdBy);
+	public static void SendEnergyUpdate(int energyGot , string triggeredBy){
+		Debug.Log("SendEnergyUpdate  " + energyGot + "  " + triggeredBy);
 		var Event = new AnalyticsEventEnergyUpdate ();
 		Event.Amount = energyGot;
-		Event.TriggeredBy = triggerdBy;
+		Event.TriggeredBy = triggeredBy;
 		SendEvent (Event);
 	}
 
@@ -253,8 +253,8 @@ public static class AnalyticsManager {
 	}
 		
 
-	public static void SetLastIapTrigger(string triggerd)	{
-		_LastIAPPopupTrigger = triggerd;
+	public static void SetLastIapTrigger(string trigger)	{
+		_LastIAPPopupTrigger = trigger;
 	}
 	static string _lastRVTrigger;
 
