@@ -132,7 +132,7 @@ public class GameScene : BaseScene, ICheckNeighbor
 
     void Start()
     {
-        _ = StartCoroutine(Init());
+        StartCoroutine(Init());
     }
 
 
@@ -187,7 +187,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         if (State == GameState.Busy && _busyForPopup && currentPopups.Count <= 1)
         {
             Debug.Log("ClosePopup State Play");
-            _ = StartCoroutine(UnlockState(GameState.Play, 0.7f));
+            StartCoroutine(UnlockState(GameState.Play, 0.7f));
         }
         if (currentPopups.Count <= 1)
         {
@@ -272,13 +272,13 @@ public class GameScene : BaseScene, ICheckNeighbor
     {
         Started?.Invoke(true);
         _claw.ShowClaw();
-        _ = StartCoroutine(Create());
+        StartCoroutine(Create());
         yield return new WaitForSeconds(0.1f);
         // With a head start, input stays locked until HeadStart has cleared its rows. The callback
         // then sets Play.
         if (Config.Instance.levelSystem.Level.HeadStart > 0)
         {
-            _ = StartCoroutine(HeadStart(Config.Instance.levelSystem.Level, 0.7f, () => State = GameState.Play));
+            StartCoroutine(HeadStart(Config.Instance.levelSystem.Level, 0.7f, () => State = GameState.Play));
         }
         else
         {
@@ -577,12 +577,12 @@ public class GameScene : BaseScene, ICheckNeighbor
         // Lowest tile first, so each tile settles onto the cells already filled by the ones below
         // it.
         tilesToGravity = tilesToGravity.OrderByDescending(t => t.Coordinate.y).ToList();
-        _ = StartCoroutine(ApplyGravityAsync(tilesToGravity, _gravityTiles, () =>
+        StartCoroutine(ApplyGravityAsync(tilesToGravity, _gravityTiles, () =>
         {
             _tileHold = null;
             // The last tile in the list is the highest, meaning the top of the dropped run. The
             // match check starts from it.
-            _ = StartCoroutine(CheckMatch(tilesToGravity.Last()));
+            StartCoroutine(CheckMatch(tilesToGravity.Last()));
         }));
 
         Dropped?.Invoke(column);
@@ -731,9 +731,9 @@ public class GameScene : BaseScene, ICheckNeighbor
         else
         {
             _comboText.text = "Combo x" + combo;
-            _ = _comboText.transform.DOScale(1.7f, 0.4f).OnComplete(() =>
+            _comboText.transform.DOScale(1.7f, 0.4f).OnComplete(() =>
               {
-                  _ = _comboText.transform.DOScale(1f, 0.3f);
+                  _comboText.transform.DOScale(1f, 0.3f);
               });
         }
 
@@ -828,7 +828,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     void SetTopLine()
     {
         float height = _topBoard.GetComponent<SpriteRenderer>().bounds.size.y;
-        _ = _topBoard.transform.DOLocalMove(new Vector2(0,
+        _topBoard.transform.DOLocalMove(new Vector2(0,
             -SizeScreen.y + Size.y * _sizeSpriteTile.y +
             height / 2), 0).SetDelay(0.3f);
     }
@@ -867,7 +867,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             // StartRows rows.
             while (startRows-- >= 0)
             {
-                _ = StartCoroutine(PushRow());
+                StartCoroutine(PushRow());
                 yield return new WaitForSeconds(delay);
             }
             CheckChanceTiles();
@@ -877,7 +877,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             int startRows = Config.Instance.levelSystem.Level.StartRows - 1;
             while (startRows-- >= 0)
             {
-                _ = StartCoroutine(PushRow());
+                StartCoroutine(PushRow());
                 yield return new WaitForSeconds(delay);
             }
         }
@@ -892,7 +892,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     IEnumerator PushRowAfterXMoves()
     {
         _countMoves = 0;
-        _ = StartCoroutine(PushRow(_pushRowsSpeed));
+        StartCoroutine(PushRow(_pushRowsSpeed));
         yield return new WaitForSeconds(_pushRowsSpeed);
         FinishPop();
         yield break;
@@ -931,7 +931,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             {
                 if (_tilesAbovePopped.Count > 0)
                 {
-                    _ = StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
+                    StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
                 }
                 else
                 {
@@ -942,15 +942,15 @@ public class GameScene : BaseScene, ICheckNeighbor
                     }
                     else
                     {
-                        _ = StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
+                        StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
                         {
                             if (_tilesAbovePopped.Count > 0)
                             {
-                                _ = StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
+                                StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
                             }
                             else if(_countMoves >= Config.Instance.levelSystem.Level.PushRowXmoves)
                             {
-                                _ = StartCoroutine(PushRowAfterXMoves());
+                                StartCoroutine(PushRowAfterXMoves());
                             }
                             else
                             {
@@ -973,15 +973,15 @@ public class GameScene : BaseScene, ICheckNeighbor
         }
         _tilesAbovePopped = _tilesAbovePopped.Distinct().ToList();
 
-        _ = StartCoroutine(PopMatches(neighbors, (findTilesMoves) =>
+        StartCoroutine(PopMatches(neighbors, (findTilesMoves) =>
         {
-            _ = StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles, () =>
+            StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles, () =>
             {
-                _ = StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
+                StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
                 {
                     if (_tilesAbovePopped.Count > 0)
                     {
-                        _ = StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
+                        StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
                     }
                     else if (_moves <= 0)
                     {
@@ -989,7 +989,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                     }
                     else if (_countMoves >= Config.Instance.levelSystem.Level.PushRowXmoves)
                     {
-                        _ = StartCoroutine(PushRowAfterXMoves());
+                        StartCoroutine(PushRowAfterXMoves());
                     }
                     else
                     {
@@ -1120,9 +1120,9 @@ public class GameScene : BaseScene, ICheckNeighbor
             int amountRows = Size.y - _hideRows - 1;
             depthStart += amountRows;
 
-            _ = StartCoroutine(RemoveTilesRows(amountRows, 0, () =>
+            StartCoroutine(RemoveTilesRows(amountRows, 0, () =>
              {
-                 _ = StartCoroutine(FillLastRows(0.04f,()=>
+                 StartCoroutine(FillLastRows(0.04f,()=>
                  {
                      wait = false;
                  }));
@@ -1253,7 +1253,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                     bool wait = true;
                     int addCoins = UnityEngine.Random.Range(chest.CoinsMin, chest.CoinsMax);
                     // The board above a chest starts falling while its popup is open.
-                    _ = StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
+                    StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
                     OpenPopup<ChestPopup>("Popups/ChestPopup", (popup) =>
                     {
                         popup.SetPopup(addCoins, chest.ChestType);
@@ -1271,13 +1271,13 @@ public class GameScene : BaseScene, ICheckNeighbor
                     _incubatorController.Open();
                     yield return new WaitForSeconds(0.5f);
                     bool wait = true;
-                    _ = StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
+                    StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
                     ItemIncubator incubator = _incubatorController.GetIncubatorEmpty();
                     // All incubators are full. The player either drops the egg or clears a slot
                     // before collection goes on.
                     if (incubator == null)
                     {
-                        _ = tile.transform.DOMoveY(1, 0.6f).OnComplete(() =>
+                        tile.transform.DOMoveY(1, 0.6f).OnComplete(() =>
                         {
                             State = GameState.OpenSlot;
                             OpenPopup<SlotPopup>("Popups/SlotPopup", (popup) =>
@@ -1403,7 +1403,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                 SetDepth(++_depth);
                 _gameUi.SetDepthBackground(_depth,duration,_sizeSpriteTile.y);
 
-                _ = StartCoroutine(PushRow(duration));
+                StartCoroutine(PushRow(duration));
                 yield return new WaitForSeconds(duration + 0.05f);
                 int coins = CoinsDepth();
                 AddCoins(coins);
@@ -1840,14 +1840,14 @@ public class GameScene : BaseScene, ICheckNeighbor
             yield break;
         }
         PushAllRows(1, duration);
-        _ = CreateRowTiles(1, duration);
+        CreateRowTiles(1, duration);
         PushedRows++;
         yield return new WaitForSeconds(duration);
         if (!CheckRowIsEmpty(3))
         {
             if (_combo >= 2)
             {
-                _ = StartCoroutine(RemoveTilesRows(4, 0));
+                StartCoroutine(RemoveTilesRows(4, 0));
             }
             else
             {
@@ -1882,13 +1882,13 @@ public class GameScene : BaseScene, ICheckNeighbor
             popup.RemoveLines = () =>
             {
                 _countRemovedLines++;
-                _ = StartCoroutine(RemoveTilesRows(3, 1f, FinishPop));
+                StartCoroutine(RemoveTilesRows(3, 1f, FinishPop));
                 _gameData.OverLineBought++;
             };
             popup.RewardLines = () =>
             {
                 _countRemovedLines++;
-                _ = StartCoroutine(RemoveTilesRows(5, 1f, FinishPop));
+                StartCoroutine(RemoveTilesRows(5, 1f, FinishPop));
                 AddMoves(1);
                 _gameData.OverLineBought++;
             };
