@@ -621,7 +621,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                 _claw.ShowLightAt(_positionsColumns[column]);
             }
             _claw.ShowLight(false);
-            _claw.ShowLightAt(_positionsColumns[column]); ;
+            _claw.ShowLightAt(_positionsColumns[column]);
 
             _claw.MoveToX(_positionsColumns[column], 0.15f, () =>
             {
@@ -754,7 +754,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         {
             SizeScreen.x = GameUtils.GetDefaultWidthScreen();
         }
-        SizeScreen.y = GameUtils.GetHeightScreen(_cam); ;
+        SizeScreen.y = GameUtils.GetHeightScreen(_cam);
     }
 
     /// <summary>
