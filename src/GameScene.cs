@@ -34,7 +34,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     [SerializeField]
     private int _minTilesToPop = 4;
     /// <summary>
-    /// Bottom rows that cannot be picked from or counted in a match; PullFromRow scans only up to
+    /// Bottom rows that cannot be picked from or counted in a match; PullFromColumn scans only up to
     /// Size.y minus this value.
     /// </summary>
     [SerializeField]
@@ -429,7 +429,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         {
             SoundManager.Instance.PlaySound("Pick");
         }
-        _tileHold = PullFromRow(column);
+        _tileHold = PullFromColumn(column);
         if (_tileHold==null)
         { 
             return false;
@@ -659,27 +659,27 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// first different colour or non-colour tile. A chest or booster is taken only when it is the
     /// topmost tile.
     /// </summary>
-    Tile PullFromRow(int row)
+    Tile PullFromColumn(int column)
     {
         TileColor colorGrab = null;
         bool holder = false;
         for (int i = 0; i < Size.y - _rowsUnavailable; i++)
         {
-            if (Grid[i, row] != null)
+            if (Grid[i, column] != null)
             {
-                if (Grid[i, row] is TileColor)
+                if (Grid[i, column] is TileColor)
                 {
                     holder = true;
-                    TileColor newColor = Grid[i, row] as TileColor;
+                    TileColor newColor = Grid[i, column] as TileColor;
                     if (colorGrab == null)
                     {
                         colorGrab = newColor;
-                        Grid[i, row] = null;
+                        Grid[i, column] = null;
                     }
                     else if (newColor.Type == colorGrab.Type)
                     {
                         newColor.transform.parent = colorGrab.transform;
-                        Grid[i, row] = null;
+                        Grid[i, column] = null;
                     }
                     else
                     {
@@ -688,12 +688,12 @@ public class GameScene : BaseScene, ICheckNeighbor
                 }
                 else
                 {
-                    if (Grid[i, row] is Chest chest && !holder)
+                    if (Grid[i, column] is Chest chest && !holder)
                     {
                         RemoveTileFromGrid(chest);
                         return chest;
                     }
-                    if (Grid[i, row] is Booster booster && !holder)
+                    if (Grid[i, column] is Booster booster && !holder)
                     {
                         RemoveTileFromGrid(booster);
                         return booster;
@@ -914,15 +914,15 @@ public class GameScene : BaseScene, ICheckNeighbor
         _tilesAbovePopped.Remove(tile);
 
         List<Tile> neighbors = new List<Tile>();
-        List<Tile> allFindtNeigbors = new List<Tile>();
+        List<Tile> allFoundNeighbors = new List<Tile>();
         
         neighbors.Add(tile);
 
-        tile.GetMatchNeighbors(this, neighbors, allFindtNeigbors);
+        tile.GetMatchNeighbors(this, neighbors, allFoundNeighbors);
 
         // Tiles in the rows that cannot be played never count toward a match.
         neighbors.RemoveAll(n => n.Coordinate.y >= Size.y - _rowsUnavailable);
-        allFindtNeigbors = allFindtNeigbors.OrderBy(n => n.Coordinate.y).Reverse().ToList();
+        allFoundNeighbors = allFoundNeighbors.OrderBy(n => n.Coordinate.y).Reverse().ToList();
 
         if (neighbors.Count < _minTilesToPop)
         {
@@ -966,7 +966,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                 yield break;
             }
         }
-        foreach (Tile n in allFindtNeigbors)
+        foreach (Tile n in allFoundNeighbors)
         {
             Debug.Log("Add Other Tiles " + n.gameObject.name + "  " + n.Size);
             _tilesAbovePopped.Add(n);
@@ -1174,8 +1174,8 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// </summary>
     int CoinsPop(int tiles)
     {
-        float deepth = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
-        float coins = Economy.MatchCoinEarning(tiles, deepth, Config.Instance.economy.CoinsPerTile, Config.Instance.economy.A3) * Economy.ComboMultiplier(_combo);
+        float depthMultiplier = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
+        float coins = Economy.MatchCoinEarning(tiles, depthMultiplier, Config.Instance.economy.CoinsPerTile, Config.Instance.economy.A3) * Economy.ComboMultiplier(_combo);
         return (int)coins;
 
     }
@@ -1369,15 +1369,15 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// Clears only the cells that still point to this tile, so cells a tile has already left are
     /// not erased.
     /// </summary>
-    internal void RemoveTileFromGrid(Tile Tile)
+    internal void RemoveTileFromGrid(Tile tile)
     {
-        for (int i = 0; i < Tile.Size.y; i++)
+        for (int i = 0; i < tile.Size.y; i++)
         {
-            for (int j = 0; j < Tile.Size.x; j++)
+            for (int j = 0; j < tile.Size.x; j++)
             {
-                if (Tile.Coordinate.y < Size.y && Tile.Coordinate.x < Size.x && Grid[Tile.Coordinate.y + i, Tile.Coordinate.x + j] == Tile)
+                if (tile.Coordinate.y < Size.y && tile.Coordinate.x < Size.x && Grid[tile.Coordinate.y + i, tile.Coordinate.x + j] == tile)
                 {
-                    Grid[Tile.Coordinate.y + i, Tile.Coordinate.x + j] = null;
+                    Grid[tile.Coordinate.y + i, tile.Coordinate.x + j] = null;
                 }
             }
         }
@@ -1430,8 +1430,8 @@ public class GameScene : BaseScene, ICheckNeighbor
     }
     int CoinsDepth()
     {
-        float depth = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
-        float coins = Economy.CoinsDepth(depth,Config.Instance.economy.A2) * Economy.ComboMultiplier(_combo);
+        float depthMultiplier = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
+        float coins = Economy.CoinsDepth(depthMultiplier,Config.Instance.economy.A2) * Economy.ComboMultiplier(_combo);
         return (int)coins;
     }
     void CheckChanceTiles()
@@ -1661,15 +1661,15 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// Tiles directly above the popped tiles that are not part of the pop. Tiles on row 0 and row 1
     /// are not checked.
     /// </summary>
-    List<Tile> FindTilesAboveExplosed(List<Tile> tilesExlposed)
+    List<Tile> FindTilesAboveExplosed(List<Tile> tilesExplosed)
     {
         List<Tile> tilesAbovePopped = new List<Tile>();
-        foreach (Tile tile in tilesExlposed)
+        foreach (Tile tile in tilesExplosed)
         {
             for (int i = 0; i < tile.Size.x; i++)
             {
                 if ((tile.Coordinate.y - 1 > 0) && Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i] &&
-                    !GameUtils.CheckIfExist(Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i], tilesExlposed))
+                    !GameUtils.CheckIfExist(Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i], tilesExplosed))
                 {
                     tilesAbovePopped.Add(Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i]);
                 }
@@ -1921,7 +1921,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         PlayerPrefs.SetInt("GameDone", PlayerPrefs.GetInt("GameDone") + 1);
         SetMoves(0);
         SetDepth(0);
-        ReturnToLooby();
+        ReturnToLobby();
         State = GameState.Start;
         for (int y = 0; y < Size.y; y++)
         {
@@ -1937,7 +1937,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         Started?.Invoke(false);
 
     }
-    void ReturnToLooby()
+    void ReturnToLobby()
     {
         _claw.HideClaw(0.5f);
         _gameUi.SetUIMode(UIMode.Lobby);
