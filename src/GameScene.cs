@@ -1384,7 +1384,7 @@ public class GameScene : BaseScene, ICheckNeighbor
 
     }
     /// <summary>
-    /// Pushes one new row for each bottom row counted by CheckLastRowsAreFull. Each push adds one
+    /// Pushes one new row for each bottom row counted by CountLastRowsNotFull. Each push adds one
     /// metre of depth and depth coins. It stops as soon as a push ends the game.
     /// </summary>
     IEnumerator FillLastRows(float duration = 0f, Action onComplete = null)
@@ -1394,11 +1394,11 @@ public class GameScene : BaseScene, ICheckNeighbor
           yield break;
         }
 
-        int numberOfLastfullRows = CheckLastRowsAreFull(Config.Instance.levelSystem.Level.MinRows);
+        int lastRowsNotFull = CountLastRowsNotFull(Config.Instance.levelSystem.Level.MinRows);
 
-        if (numberOfLastfullRows > 0)
+        if (lastRowsNotFull > 0)
         {
-            for (int i = 0; i < numberOfLastfullRows; i++)
+            for (int i = 0; i < lastRowsNotFull; i++)
             {
                 SetDepth(++_depth);
                 _gameUi.SetDepthBackground(_depth,duration,_sizeSpriteTile.y);
@@ -1534,21 +1534,21 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// Counts the rows, among the bottom `rows` rows, that contain at least one empty cell. The
     /// count stops at the first empty cell in each row.
     /// </summary>
-    int CheckLastRowsAreFull(int rows)
+    int CountLastRowsNotFull(int rows)
     {
-        int fullRows = 0;
+        int rowsNotFull = 0;
         for (int i = Size.y - 1; i >= Size.y - rows; i--)
         {
             for (int j = 0; j < Size.x; j++)
             {
                 if (Grid[i, j] == null)
                 {
-                    fullRows++;
+                    rowsNotFull++;
                     break;
                 }
             }
         }
-        return fullRows;
+        return rowsNotFull;
     }
     /// <summary>
     /// The caller must order the tiles lowest first. Cells are moved in the grid at once; the
