@@ -1139,7 +1139,6 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// </summary>
     IEnumerator RemoveTilesRows(int rows, float duration, Action onComplete = null)
     {
-        float d = 0;
         for (int i = 0; i < rows; i++)
         {
             for (int j = 0; j < Size.x; j++)
@@ -1165,7 +1164,7 @@ public class GameScene : BaseScene, ICheckNeighbor
 
         }
 
-        yield return new WaitForSeconds(duration + d);
+        yield return new WaitForSeconds(duration);
         onComplete?.Invoke();
     }
 
