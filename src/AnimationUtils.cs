@@ -15,7 +15,7 @@ public static class AnimationUtils
     /// Runs one frame per step and passes time/duration, so values stay below 1 while looping. The
     /// exact 1 comes after the loop, and is the only call if duration is 0.
     /// </summary>
-    public static IEnumerator EvalueteValue(float duration, Action<float> onProgress,Action onComplete = null)
+    public static IEnumerator EvaluateValue(float duration, Action<float> onProgress,Action onComplete = null)
     {
         float time = 0;
         float delta = 0;
@@ -42,15 +42,15 @@ public static class AnimationUtils
     {
         // One entry per item. Each finished or skipped item removes one entry and the values are
         // never read, so the count is the number of items still running.
-        List<bool> coroutinsHolder = new List<bool>();
+        List<bool> coroutinesHolder = new List<bool>();
         for (int i = 0; i < items.Length; i++)
         {
-            coroutinsHolder.Add(false);
+            coroutinesHolder.Add(false);
         }
 
         foreach (var item in items)
         {
-            mono.StartCoroutine(AnimationProcess(item, segment, motionData, mono, coroutinsHolder,onReleaseItem,onCompleteItem, reverse));
+            mono.StartCoroutine(AnimationProcess(item, segment, motionData, mono, coroutinesHolder,onReleaseItem,onCompleteItem, reverse));
             // Applies after every item, including the last, before waiting for completion.
             if (motionData.StartDelay > 0)
             {
@@ -59,7 +59,7 @@ public static class AnimationUtils
         }
 
         // With no items the list starts empty, so completion is reported right away.
-        while (coroutinsHolder.Count > 0)
+        while (coroutinesHolder.Count > 0)
         {
             yield return null;
         }
@@ -69,22 +69,22 @@ public static class AnimationUtils
 
     public static IEnumerator AnimationProcess(
         AtoBItem item,
-        BezierSegment biser,
+        BezierSegment segment,
         MotionData motionData,
         MonoBehaviour mono,
-        List<bool> coroutinsHolder,
+        List<bool> coroutinesHolder,
         Action<AtoBItem> onReleaseItem,
         Action onComplete = null,
         bool reverse = false)
     {
         if(item == null)
         {
-            coroutinsHolder.RemoveAt(0);
+            coroutinesHolder.RemoveAt(0);
             yield break;
         }
         item.gameObject.SetActive(true);
-        float triggetX = motionData.RandomizedRightOffset();
-        float randomized_Duration = motionData.RandomizedDuration();
+        float rightOffset = motionData.RandomizedRightOffset();
+        float randomizedDuration = motionData.RandomizedDuration();
         Vector3 angleStart = Vector3.forward * motionData.RandomizedStartAngle();
         Vector3 angleDestination = angleStart + Vector3.forward * motionData.RandomizedDestinationAngle();
         Vector3 scaleStart = Vector3.one * motionData.ScaleStart;
@@ -92,7 +92,7 @@ public static class AnimationUtils
         item.transform.rotation = Quaternion.identity;
 
         // Waits for this item's whole tween before releasing it.
-        yield return mono.StartCoroutine(EvalueteValue(randomized_Duration, progress =>
+        yield return mono.StartCoroutine(EvaluateValue(randomizedDuration, progress =>
         {
             if(reverse)
             {
@@ -104,34 +104,34 @@ public static class AnimationUtils
             float xOffsetProgress = motionData.CurveXOffset.Evaluate(progress);
             // One remapped value drives both position along the curve and scale, so they stay in
             // step.
-            float bezieProgress = motionData.CurveProgressRemap.Evaluate(progress);
+            float bezierProgress = motionData.CurveProgressRemap.Evaluate(progress);
             item.RotationOffset.localEulerAngles = Vector3.Lerp(angleStart, angleDestination, rotationProgress);
-            item.BodyHolder.localPosition = Vector3.right * (triggetX * xOffsetProgress);
-            item.BodyHolder.localScale = Vector3.Lerp(scaleStart, scaleEnd, bezieProgress);
+            item.BodyHolder.localPosition = Vector3.right * (rightOffset * xOffsetProgress);
+            item.BodyHolder.localScale = Vector3.Lerp(scaleStart, scaleEnd, bezierProgress);
             // Sets the world facing on every frame, whatever the parent rotation is.
             item.BodyHolder.transform.forward = Vector3.left;
-            item.transform.position = biser.EvaluatePosition(bezieProgress);
+            item.transform.position = segment.EvaluatePosition(bezierProgress);
             if(Application.isEditor)
             {
                 // Debug lines last one frame, so they are redrawn on every step.
-                DebugDrawBiser(biser, DEBUG_DRAW_BEZIER_STEPS);
+                DebugDrawBezier(segment, DEBUG_DRAW_BEZIER_STEPS);
             }
         }));
-        coroutinsHolder.RemoveAt(0);
+        coroutinesHolder.RemoveAt(0);
         onReleaseItem?.SafeInvoke(item);
         onComplete?.SafeInvoke();
     }
 
-    private static void DebugDrawBiser(
-        BezierSegment biser, 
+    private static void DebugDrawBezier(
+        BezierSegment segment, 
         int steps)
     {
-        Debug.DrawLine(biser.PointA.Point, biser.PointA.Tangent,Color.green);
-        Debug.DrawLine(biser.PointB.Point, biser.PointB.Tangent, Color.green);
-        Vector3 prev = biser.PointA.Point;
+        Debug.DrawLine(segment.PointA.Point, segment.PointA.Tangent,Color.green);
+        Debug.DrawLine(segment.PointB.Point, segment.PointB.Tangent, Color.green);
+        Vector3 prev = segment.PointA.Point;
         for (int i = 0; i <= steps; i++)
         {
-            var next = biser.EvaluatePosition(i / (float)steps);
+            var next = segment.EvaluatePosition(i / (float)steps);
             Debug.DrawLine(prev, next, Color.blue);
             prev = next;
         }
