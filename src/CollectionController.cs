@@ -19,9 +19,9 @@ public class CollectionController : MonoBehaviour
         var stickers = new Dictionary<string, object>();
         // Rarities are taken as 1 through the number of EggType names, so adding an egg type adds
         // a rarity bucket.
-        var raityCount = System.Enum.GetNames(typeof(EggType)).Length;
+        var rarityCount = System.Enum.GetNames(typeof(EggType)).Length;
 
-        for (int j = 1; j <= raityCount; j++)
+        for (int j = 1; j <= rarityCount; j++)
         {
             var total = 0;
             Dictionary<int, int> counters = new Dictionary<int, int>();

@@ -25,7 +25,7 @@ public class CompletePopup : Popup
     public Action onExit;
     [HideInInspector]
     public Action onContinue;
-    private int _coinsRequird;
+    private int _coinsRequired;
     private int _counterContinue;
     
     private void Awake()
@@ -34,14 +34,14 @@ public class CompletePopup : Popup
         AnalyticsManager.SendPopupOpenedEvent("Out Of Moves", "Win");
     }
 
-    public void Set(int depth, int coinsRequird, int counterContinue)
+    public void Set(int depth, int coinsRequired, int counterContinue)
     {
-        _coinsRequird = coinsRequird;
+        _coinsRequired = coinsRequired;
         _depthText.text = depth.ToString();
-        _energyText.text = coinsRequird.ToString();
+        _energyText.text = coinsRequired.ToString();
         _counterContinue = counterContinue;
         var oldRecord = PlayerPrefs.GetInt("Depth");
-        _priceToContinue.text = GameUtils.ParseNumber(coinsRequird);
+        _priceToContinue.text = GameUtils.ParseNumber(coinsRequired);
         
         // GameDone must reach _continueEnableAt before the continue button shows instead of the
         // tutorial one.
@@ -86,7 +86,7 @@ public class CompletePopup : Popup
         var coins = PlayerPrefs.GetInt("Coins");
         // When the player lacks coins, the store opens and this popup stays open so they can try
         // again after buying.
-        if (_coinsRequird <= coins)
+        if (_coinsRequired <= coins)
         {
             onContinue?.Invoke();
             Close();
@@ -107,7 +107,7 @@ public class CompletePopup : Popup
         if (result)
         {
             var coins = PlayerPrefs.GetInt("Coins");
-            if (_coinsRequird > coins)
+            if (_coinsRequired > coins)
             {
                 OnClickExit();
             }

@@ -52,11 +52,11 @@ public class DebugModePopup : Popup
 
     public void AddEgg()
     {
-        var c = FindObjectOfType<IncubatorController>();
-        var incob = c.GetIncubatorEmpty();
-        if (incob != null)
+        var incubatorController = FindObjectOfType<IncubatorController>();
+        var incubator = incubatorController.GetIncubatorEmpty();
+        if (incubator != null)
         {
-            c.AddEggToIncubator(GameUtils.RandomEnumValue<EggType>(), incob);
+            incubatorController.AddEggToIncubator(GameUtils.RandomEnumValue<EggType>(), incubator);
         }
     }
 

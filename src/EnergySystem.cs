@@ -143,10 +143,10 @@ public class EnergySystem : MonoBehaviour
     {
         if(Energy == null)
         {
-            var a = PlayerPrefs.GetString("Energy");
-            Debug.Log("Load " + a);
+            var energyJson = PlayerPrefs.GetString("Energy");
+            Debug.Log("Load " + energyJson);
             // An empty or missing key starts from the start energy, as a first launch does.
-            Energy = JsonConvert.DeserializeObject<EnergySettings>(a) ?? new EnergySettings(Config.Instance.gameSettings.StartEnergy, DateTime.Now.AddSeconds(Config.Instance.gameSettings.EnergyPerSeconds));
+            Energy = JsonConvert.DeserializeObject<EnergySettings>(energyJson) ?? new EnergySettings(Config.Instance.gameSettings.StartEnergy, DateTime.Now.AddSeconds(Config.Instance.gameSettings.EnergyPerSeconds));
         }
     }
 

@@ -55,11 +55,11 @@ public class FailedPopup : Popup
     {
         if (result)
         {
-            StartCoroutine(RewardedSuccsessCallbackDelay(0.6f));
+            StartCoroutine(RewardedSuccessCallbackDelay(0.6f));
         }
     }
 
-    IEnumerator RewardedSuccsessCallbackDelay(float delay)
+    IEnumerator RewardedSuccessCallbackDelay(float delay)
     {
         yield return new WaitForSeconds(delay);
         RewardLines?.Invoke();

@@ -50,11 +50,11 @@ public static class GameUtils
 		return n;
 	}
 
-	public static float GetWidthScreen(Camera cam, float offsetPecent)
+	public static float GetWidthScreen(Camera cam, float offsetPercent)
 	{
         var w = ((float)(cam.orthographicSize * 2.0 * Screen.width / Screen.height));
-		// offsetPecent is a fraction, e.g. 0.1 gives 90% of the width.
-		return w - w * offsetPecent;
+		// offsetPercent is a fraction, e.g. 0.1 gives 90% of the width.
+		return w - w * offsetPercent;
 	}
 
 	#endregion
