@@ -47,8 +47,8 @@ public class ChestPopup : Popup
         Coins = coinReward;
         _item.sprite = _chests[type];
         _coinText.text = GameUtils.ParseNumber(coinReward);
-        // Chest types whose value is 3 or more never offer the video doubling.
-        if ((int) type >= 3)
+        // Chest types from Gold upward never offer the video doubling.
+        if (type >= ChestType.Gold)
         {
             _rvButton.gameObject.SetActive(false);
             _rvBlocked = true;

@@ -33,7 +33,7 @@ public static class GameUtils
 
 	public static float GetHeightScreen(Camera cam)
 	{
-		return (float)cam.orthographicSize;
+		return cam.orthographicSize;
 	}
 
 	public static float GetDefaultWidthScreen()
