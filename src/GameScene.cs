@@ -34,7 +34,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     [SerializeField]
     private int _minTilesToPop = 4;
     /// <summary>
-    /// Bottom rows that cannot be picked from or counted in a match; PullFromRow scans only up to
+    /// Bottom rows that cannot be picked from or counted in a match; PullFromColumn scans only up to
     /// Size.y minus this value.
     /// </summary>
     [SerializeField]
@@ -132,7 +132,7 @@ public class GameScene : BaseScene, ICheckNeighbor
 
     void Start()
     {
-        _ = StartCoroutine(Init());
+        StartCoroutine(Init());
     }
 
 
@@ -187,7 +187,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         if (State == GameState.Busy && _busyForPopup && currentPopups.Count <= 1)
         {
             Debug.Log("ClosePopup State Play");
-            _ = StartCoroutine(UnlockState(GameState.Play, 0.7f));
+            StartCoroutine(UnlockState(GameState.Play, 0.7f));
         }
         if (currentPopups.Count <= 1)
         {
@@ -272,13 +272,13 @@ public class GameScene : BaseScene, ICheckNeighbor
     {
         Started?.Invoke(true);
         _claw.ShowClaw();
-        _ = StartCoroutine(Create());
+        StartCoroutine(Create());
         yield return new WaitForSeconds(0.1f);
         // With a head start, input stays locked until HeadStart has cleared its rows. The callback
         // then sets Play.
         if (Config.Instance.levelSystem.Level.HeadStart > 0)
         {
-            _ = StartCoroutine(HeadStart(Config.Instance.levelSystem.Level, 0.7f, () => State = GameState.Play));
+            StartCoroutine(HeadStart(Config.Instance.levelSystem.Level, 0.7f, () => State = GameState.Play));
         }
         else
         {
@@ -429,7 +429,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         {
             SoundManager.Instance.PlaySound("Pick");
         }
-        _tileHold = PullFromRow(column);
+        _tileHold = PullFromColumn(column);
         if (_tileHold==null)
         { 
             return false;
@@ -577,12 +577,12 @@ public class GameScene : BaseScene, ICheckNeighbor
         // Lowest tile first, so each tile settles onto the cells already filled by the ones below
         // it.
         tilesToGravity = tilesToGravity.OrderByDescending(t => t.Coordinate.y).ToList();
-        _ = StartCoroutine(ApplyGravityAsync(tilesToGravity, _gravityTiles, () =>
+        StartCoroutine(ApplyGravityAsync(tilesToGravity, _gravityTiles, () =>
         {
             _tileHold = null;
             // The last tile in the list is the highest, meaning the top of the dropped run. The
             // match check starts from it.
-            _ = StartCoroutine(CheckMatch(tilesToGravity.Last()));
+            StartCoroutine(CheckMatch(tilesToGravity.Last()));
         }));
 
         Dropped?.Invoke(column);
@@ -621,7 +621,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                 _claw.ShowLightAt(_positionsColumns[column]);
             }
             _claw.ShowLight(false);
-            _claw.ShowLightAt(_positionsColumns[column]); ;
+            _claw.ShowLightAt(_positionsColumns[column]);
 
             _claw.MoveToX(_positionsColumns[column], 0.15f, () =>
             {
@@ -659,27 +659,27 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// first different colour or non-colour tile. A chest or booster is taken only when it is the
     /// topmost tile.
     /// </summary>
-    Tile PullFromRow(int row)
+    Tile PullFromColumn(int column)
     {
         TileColor colorGrab = null;
         bool holder = false;
         for (int i = 0; i < Size.y - _rowsUnavailable; i++)
         {
-            if (Grid[i, row] != null)
+            if (Grid[i, column] != null)
             {
-                if (Grid[i, row] is TileColor)
+                if (Grid[i, column] is TileColor)
                 {
                     holder = true;
-                    TileColor newColor = Grid[i, row] as TileColor;
+                    TileColor newColor = Grid[i, column] as TileColor;
                     if (colorGrab == null)
                     {
                         colorGrab = newColor;
-                        Grid[i, row] = null;
+                        Grid[i, column] = null;
                     }
                     else if (newColor.Type == colorGrab.Type)
                     {
                         newColor.transform.parent = colorGrab.transform;
-                        Grid[i, row] = null;
+                        Grid[i, column] = null;
                     }
                     else
                     {
@@ -688,12 +688,12 @@ public class GameScene : BaseScene, ICheckNeighbor
                 }
                 else
                 {
-                    if (Grid[i, row] is Chest chest && !holder)
+                    if (Grid[i, column] is Chest chest && !holder)
                     {
                         RemoveTileFromGrid(chest);
                         return chest;
                     }
-                    if (Grid[i, row] is Booster booster && !holder)
+                    if (Grid[i, column] is Booster booster && !holder)
                     {
                         RemoveTileFromGrid(booster);
                         return booster;
@@ -731,9 +731,9 @@ public class GameScene : BaseScene, ICheckNeighbor
         else
         {
             _comboText.text = "Combo x" + combo;
-            _ = _comboText.transform.DOScale(1.7f, 0.4f).OnComplete(() =>
+            _comboText.transform.DOScale(1.7f, 0.4f).OnComplete(() =>
               {
-                  _ = _comboText.transform.DOScale(1f, 0.3f);
+                  _comboText.transform.DOScale(1f, 0.3f);
               });
         }
 
@@ -754,7 +754,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         {
             SizeScreen.x = GameUtils.GetDefaultWidthScreen();
         }
-        SizeScreen.y = GameUtils.GetHeightScreen(_cam); ;
+        SizeScreen.y = GameUtils.GetHeightScreen(_cam);
     }
 
     /// <summary>
@@ -828,7 +828,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     void SetTopLine()
     {
         float height = _topBoard.GetComponent<SpriteRenderer>().bounds.size.y;
-        _ = _topBoard.transform.DOLocalMove(new Vector2(0,
+        _topBoard.transform.DOLocalMove(new Vector2(0,
             -SizeScreen.y + Size.y * _sizeSpriteTile.y +
             height / 2), 0).SetDelay(0.3f);
     }
@@ -867,7 +867,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             // StartRows rows.
             while (startRows-- >= 0)
             {
-                _ = StartCoroutine(PushRow());
+                StartCoroutine(PushRow());
                 yield return new WaitForSeconds(delay);
             }
             CheckChanceTiles();
@@ -877,7 +877,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             int startRows = Config.Instance.levelSystem.Level.StartRows - 1;
             while (startRows-- >= 0)
             {
-                _ = StartCoroutine(PushRow());
+                StartCoroutine(PushRow());
                 yield return new WaitForSeconds(delay);
             }
         }
@@ -892,7 +892,7 @@ public class GameScene : BaseScene, ICheckNeighbor
     IEnumerator PushRowAfterXMoves()
     {
         _countMoves = 0;
-        _ = StartCoroutine(PushRow(_pushRowsSpeed));
+        StartCoroutine(PushRow(_pushRowsSpeed));
         yield return new WaitForSeconds(_pushRowsSpeed);
         FinishPop();
         yield break;
@@ -914,15 +914,15 @@ public class GameScene : BaseScene, ICheckNeighbor
         _tilesAbovePopped.Remove(tile);
 
         List<Tile> neighbors = new List<Tile>();
-        List<Tile> allFindtNeigbors = new List<Tile>();
+        List<Tile> allFoundNeighbors = new List<Tile>();
         
         neighbors.Add(tile);
 
-        tile.GetMatchNeighbors(this, neighbors, allFindtNeigbors);
+        tile.GetMatchNeighbors(this, neighbors, allFoundNeighbors);
 
         // Tiles in the rows that cannot be played never count toward a match.
         neighbors.RemoveAll(n => n.Coordinate.y >= Size.y - _rowsUnavailable);
-        allFindtNeigbors = allFindtNeigbors.OrderBy(n => n.Coordinate.y).Reverse().ToList();
+        allFoundNeighbors = allFoundNeighbors.OrderBy(n => n.Coordinate.y).Reverse().ToList();
 
         if (neighbors.Count < _minTilesToPop)
         {
@@ -931,7 +931,7 @@ public class GameScene : BaseScene, ICheckNeighbor
             {
                 if (_tilesAbovePopped.Count > 0)
                 {
-                    _ = StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
+                    StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
                 }
                 else
                 {
@@ -942,15 +942,15 @@ public class GameScene : BaseScene, ICheckNeighbor
                     }
                     else
                     {
-                        _ = StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
+                        StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
                         {
                             if (_tilesAbovePopped.Count > 0)
                             {
-                                _ = StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
+                                StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
                             }
                             else if(_countMoves >= Config.Instance.levelSystem.Level.PushRowXmoves)
                             {
-                                _ = StartCoroutine(PushRowAfterXMoves());
+                                StartCoroutine(PushRowAfterXMoves());
                             }
                             else
                             {
@@ -966,22 +966,22 @@ public class GameScene : BaseScene, ICheckNeighbor
                 yield break;
             }
         }
-        foreach (Tile n in allFindtNeigbors)
+        foreach (Tile n in allFoundNeighbors)
         {
             Debug.Log("Add Other Tiles " + n.gameObject.name + "  " + n.Size);
             _tilesAbovePopped.Add(n);
         }
         _tilesAbovePopped = _tilesAbovePopped.Distinct().ToList();
 
-        _ = StartCoroutine(PopMatches(neighbors, (findTilesMoves) =>
+        StartCoroutine(PopMatches(neighbors, (findTilesMoves) =>
         {
-            _ = StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles, () =>
+            StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles, () =>
             {
-                _ = StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
+                StartCoroutine(FillLastRows(_pushRowsSpeed, () =>
                 {
                     if (_tilesAbovePopped.Count > 0)
                     {
-                        _ = StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
+                        StartCoroutine(CheckMatch(_tilesAbovePopped[0]));
                     }
                     else if (_moves <= 0)
                     {
@@ -989,7 +989,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                     }
                     else if (_countMoves >= Config.Instance.levelSystem.Level.PushRowXmoves)
                     {
-                        _ = StartCoroutine(PushRowAfterXMoves());
+                        StartCoroutine(PushRowAfterXMoves());
                     }
                     else
                     {
@@ -1120,9 +1120,9 @@ public class GameScene : BaseScene, ICheckNeighbor
             int amountRows = Size.y - _hideRows - 1;
             depthStart += amountRows;
 
-            _ = StartCoroutine(RemoveTilesRows(amountRows, 0, () =>
+            StartCoroutine(RemoveTilesRows(amountRows, 0, () =>
              {
-                 _ = StartCoroutine(FillLastRows(0.04f,()=>
+                 StartCoroutine(FillLastRows(0.04f,()=>
                  {
                      wait = false;
                  }));
@@ -1139,7 +1139,6 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// </summary>
     IEnumerator RemoveTilesRows(int rows, float duration, Action onComplete = null)
     {
-        float d = 0;
         for (int i = 0; i < rows; i++)
         {
             for (int j = 0; j < Size.x; j++)
@@ -1165,7 +1164,7 @@ public class GameScene : BaseScene, ICheckNeighbor
 
         }
 
-        yield return new WaitForSeconds(duration + d);
+        yield return new WaitForSeconds(duration);
         onComplete?.Invoke();
     }
 
@@ -1174,8 +1173,8 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// </summary>
     int CoinsPop(int tiles)
     {
-        float deepth = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
-        float coins = Economy.MatchCoinEarning(tiles, deepth, Config.Instance.economy.CoinsPerTile, Config.Instance.economy.A3) * Economy.ComboMultiplier(_combo);
+        float depthMultiplier = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
+        float coins = Economy.MatchCoinEarning(tiles, depthMultiplier, Config.Instance.economy.CoinsPerTile, Config.Instance.economy.A3) * Economy.ComboMultiplier(_combo);
         return (int)coins;
 
     }
@@ -1253,7 +1252,7 @@ public class GameScene : BaseScene, ICheckNeighbor
                     bool wait = true;
                     int addCoins = UnityEngine.Random.Range(chest.CoinsMin, chest.CoinsMax);
                     // The board above a chest starts falling while its popup is open.
-                    _ = StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
+                    StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
                     OpenPopup<ChestPopup>("Popups/ChestPopup", (popup) =>
                     {
                         popup.SetPopup(addCoins, chest.ChestType);
@@ -1271,13 +1270,13 @@ public class GameScene : BaseScene, ICheckNeighbor
                     _incubatorController.Open();
                     yield return new WaitForSeconds(0.5f);
                     bool wait = true;
-                    _ = StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
+                    StartCoroutine(ApplyGravityAsync(findTilesMoves, _gravityTiles));
                     ItemIncubator incubator = _incubatorController.GetIncubatorEmpty();
                     // All incubators are full. The player either drops the egg or clears a slot
                     // before collection goes on.
                     if (incubator == null)
                     {
-                        _ = tile.transform.DOMoveY(1, 0.6f).OnComplete(() =>
+                        tile.transform.DOMoveY(1, 0.6f).OnComplete(() =>
                         {
                             State = GameState.OpenSlot;
                             OpenPopup<SlotPopup>("Popups/SlotPopup", (popup) =>
@@ -1369,22 +1368,22 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// Clears only the cells that still point to this tile, so cells a tile has already left are
     /// not erased.
     /// </summary>
-    internal void RemoveTileFromGrid(Tile Tile)
+    internal void RemoveTileFromGrid(Tile tile)
     {
-        for (int i = 0; i < Tile.Size.y; i++)
+        for (int i = 0; i < tile.Size.y; i++)
         {
-            for (int j = 0; j < Tile.Size.x; j++)
+            for (int j = 0; j < tile.Size.x; j++)
             {
-                if (Tile.Coordinate.y < Size.y && Tile.Coordinate.x < Size.x && Grid[Tile.Coordinate.y + i, Tile.Coordinate.x + j] == Tile)
+                if (tile.Coordinate.y < Size.y && tile.Coordinate.x < Size.x && Grid[tile.Coordinate.y + i, tile.Coordinate.x + j] == tile)
                 {
-                    Grid[Tile.Coordinate.y + i, Tile.Coordinate.x + j] = null;
+                    Grid[tile.Coordinate.y + i, tile.Coordinate.x + j] = null;
                 }
             }
         }
 
     }
     /// <summary>
-    /// Pushes one new row for each bottom row counted by CheckLastRowsAreFull. Each push adds one
+    /// Pushes one new row for each bottom row counted by CountLastRowsNotFull. Each push adds one
     /// metre of depth and depth coins. It stops as soon as a push ends the game.
     /// </summary>
     IEnumerator FillLastRows(float duration = 0f, Action onComplete = null)
@@ -1394,16 +1393,16 @@ public class GameScene : BaseScene, ICheckNeighbor
           yield break;
         }
 
-        int numberOfLastfullRows = CheckLastRowsAreFull(Config.Instance.levelSystem.Level.MinRows);
+        int lastRowsNotFull = CountLastRowsNotFull(Config.Instance.levelSystem.Level.MinRows);
 
-        if (numberOfLastfullRows > 0)
+        if (lastRowsNotFull > 0)
         {
-            for (int i = 0; i < numberOfLastfullRows; i++)
+            for (int i = 0; i < lastRowsNotFull; i++)
             {
                 SetDepth(++_depth);
                 _gameUi.SetDepthBackground(_depth,duration,_sizeSpriteTile.y);
 
-                _ = StartCoroutine(PushRow(duration));
+                StartCoroutine(PushRow(duration));
                 yield return new WaitForSeconds(duration + 0.05f);
                 int coins = CoinsDepth();
                 AddCoins(coins);
@@ -1430,8 +1429,8 @@ public class GameScene : BaseScene, ICheckNeighbor
     }
     int CoinsDepth()
     {
-        float depth = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
-        float coins = Economy.CoinsDepth(depth,Config.Instance.economy.A2) * Economy.ComboMultiplier(_combo);
+        float depthMultiplier = Economy.DepthMultiplier(_depth, Config.Instance.economy.A1);
+        float coins = Economy.CoinsDepth(depthMultiplier,Config.Instance.economy.A2) * Economy.ComboMultiplier(_combo);
         return (int)coins;
     }
     void CheckChanceTiles()
@@ -1534,21 +1533,21 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// Counts the rows, among the bottom `rows` rows, that contain at least one empty cell. The
     /// count stops at the first empty cell in each row.
     /// </summary>
-    int CheckLastRowsAreFull(int rows)
+    int CountLastRowsNotFull(int rows)
     {
-        int fullRows = 0;
+        int rowsNotFull = 0;
         for (int i = Size.y - 1; i >= Size.y - rows; i--)
         {
             for (int j = 0; j < Size.x; j++)
             {
                 if (Grid[i, j] == null)
                 {
-                    fullRows++;
+                    rowsNotFull++;
                     break;
                 }
             }
         }
-        return fullRows;
+        return rowsNotFull;
     }
     /// <summary>
     /// The caller must order the tiles lowest first. Cells are moved in the grid at once; the
@@ -1661,15 +1660,15 @@ public class GameScene : BaseScene, ICheckNeighbor
     /// Tiles directly above the popped tiles that are not part of the pop. Tiles on row 0 and row 1
     /// are not checked.
     /// </summary>
-    List<Tile> FindTilesAboveExplosed(List<Tile> tilesExlposed)
+    List<Tile> FindTilesAboveExplosed(List<Tile> tilesExplosed)
     {
         List<Tile> tilesAbovePopped = new List<Tile>();
-        foreach (Tile tile in tilesExlposed)
+        foreach (Tile tile in tilesExplosed)
         {
             for (int i = 0; i < tile.Size.x; i++)
             {
                 if ((tile.Coordinate.y - 1 > 0) && Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i] &&
-                    !GameUtils.CheckIfExist(Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i], tilesExlposed))
+                    !GameUtils.CheckIfExist(Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i], tilesExplosed))
                 {
                     tilesAbovePopped.Add(Grid[tile.Coordinate.y - 1, tile.Coordinate.x + i]);
                 }
@@ -1840,14 +1839,14 @@ public class GameScene : BaseScene, ICheckNeighbor
             yield break;
         }
         PushAllRows(1, duration);
-        _ = CreateRowTiles(1, duration);
+        CreateRowTiles(1, duration);
         PushedRows++;
         yield return new WaitForSeconds(duration);
         if (!CheckRowIsEmpty(3))
         {
             if (_combo >= 2)
             {
-                _ = StartCoroutine(RemoveTilesRows(4, 0));
+                StartCoroutine(RemoveTilesRows(4, 0));
             }
             else
             {
@@ -1882,13 +1881,13 @@ public class GameScene : BaseScene, ICheckNeighbor
             popup.RemoveLines = () =>
             {
                 _countRemovedLines++;
-                _ = StartCoroutine(RemoveTilesRows(3, 1f, FinishPop));
+                StartCoroutine(RemoveTilesRows(3, 1f, FinishPop));
                 _gameData.OverLineBought++;
             };
             popup.RewardLines = () =>
             {
                 _countRemovedLines++;
-                _ = StartCoroutine(RemoveTilesRows(5, 1f, FinishPop));
+                StartCoroutine(RemoveTilesRows(5, 1f, FinishPop));
                 AddMoves(1);
                 _gameData.OverLineBought++;
             };
@@ -1921,7 +1920,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         PlayerPrefs.SetInt("GameDone", PlayerPrefs.GetInt("GameDone") + 1);
         SetMoves(0);
         SetDepth(0);
-        ReturnToLooby();
+        ReturnToLobby();
         State = GameState.Start;
         for (int y = 0; y < Size.y; y++)
         {
@@ -1937,7 +1936,7 @@ public class GameScene : BaseScene, ICheckNeighbor
         Started?.Invoke(false);
 
     }
-    void ReturnToLooby()
+    void ReturnToLobby()
     {
         _claw.HideClaw(0.5f);
         _gameUi.SetUIMode(UIMode.Lobby);
