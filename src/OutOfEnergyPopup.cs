@@ -46,7 +46,7 @@ public class OutOfEnergyPopup : Popup
     [SerializeField]
     private Text _energyText;
 
-    private int _requirdEnergy;
+    private int _requiredEnergy;
 
     private int _coinsToPay;
 
@@ -54,7 +54,7 @@ public class OutOfEnergyPopup : Popup
 
     private int _leftEnergy;
 
-    private int _counterCountinue;
+    private int _counterContinue;
 
     private EnergyRvData _rvData;
     private bool _rvBlocked;
@@ -97,11 +97,11 @@ public class OutOfEnergyPopup : Popup
     private void OnEnergyChanged(TimeSpan time, int numberEnergy)
     {
         Debug.Log("OutOfEnergyPopup OnEnergyChanged " + numberEnergy);
-        _leftEnergy = CalculateEnergyRequird(numberEnergy);
+        _leftEnergy = CalculateEnergyRequired(numberEnergy);
         _coinsText.text = _coinsToPay.ToString("n0");
         _energyText.text = numberEnergy.ToString();
         CheckRewardVideoButton();
-        if (numberEnergy >= _requirdEnergy)
+        if (numberEnergy >= _requiredEnergy)
         {
             OnClickExit();
         }
@@ -121,12 +121,12 @@ public class OutOfEnergyPopup : Popup
         }
     }
 
-    private int CalculateEnergyRequird(int energy)
+    private int CalculateEnergyRequired(int energy)
     {
         int num =  0;
-        if (_requirdEnergy > energy)
+        if (_requiredEnergy > energy)
         {
-            num = _requirdEnergy - energy;
+            num = _requiredEnergy - energy;
         }
 
         return num;
@@ -161,11 +161,11 @@ public class OutOfEnergyPopup : Popup
         }
     }
 
-    public void Set(BaseScene baseScene, int energyRequird, int counterContinue)
+    public void Set(BaseScene baseScene, int energyRequired, int counterContinue)
     {
         _ui.Set(baseScene);
-        _requirdEnergy = energyRequird;
-        _counterCountinue = counterContinue;
+        _requiredEnergy = energyRequired;
+        _counterContinue = counterContinue;
         CheckRewardVideoButton();
         if (_rvData == null)
         {
@@ -187,7 +187,7 @@ public class OutOfEnergyPopup : Popup
 
     private void CheckRewardVideoButton()
     {
-        if (_counterCountinue <= _enableRvUntilXContinue
+        if (_counterContinue <= _enableRvUntilXContinue
             && !_rvBlocked
             && Config.Instance
             && Config.Instance.energySystem.Energy.Energy >= _minEnergyForRv
