@@ -149,12 +149,12 @@ public class OutOfEnergyPopup : Popup
                 data.WatchedRv++;
                 data.Date = DateTime.Now.AddHours(24);
                 _rvData = data;
-                PlayerPrefs.SetString("EnergyRv", JsonConvert.SerializeObject(data).ToString());
+                PlayerPrefs.SetString("EnergyRv", JsonConvert.SerializeObject(data));
             }
             else
             {
                 _rvData.WatchedRv++;
-                PlayerPrefs.SetString("EnergyRv", JsonConvert.SerializeObject(_rvData).ToString());
+                PlayerPrefs.SetString("EnergyRv", JsonConvert.SerializeObject(_rvData));
             }
             _rvBlocked = _rvData.WatchedRv >= 3;
             AnalyticsManager.SendEnergyUpdate(1, "RV");
