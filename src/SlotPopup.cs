@@ -24,7 +24,7 @@ public class SlotPopup : Popup
     [SerializeField]
     private Dictionary<EggType, Sprite> _itemsSprites;
 
-    private ItemIncubator _incobator;
+    private ItemIncubator _incubator;
 
     public System.Action Drop;
 
@@ -36,11 +36,11 @@ public class SlotPopup : Popup
         AnalyticsManager.SendPopupOpenedEvent("No Slot", "Slot");
     }
 
-    public void Set(IncubatorController incobator, EggType typeCollect)
+    public void Set(IncubatorController incubator, EggType typeCollect)
     {
-        _incobator = incobator.GetIncubatorForSpeedUp();
-        CheckItem(_incobator);
-        _incobator.OnSpeedUpChanged += OnCoinsChange;
+        _incubator = incubator.GetIncubatorForSpeedUp();
+        CheckItem(_incubator);
+        _incubator.OnSpeedUpChanged += OnCoinsChange;
         if (_itemsSprites.ContainsKey(typeCollect))
         {
             _previewItem.sprite = _itemsSprites[typeCollect];
@@ -80,18 +80,18 @@ public class SlotPopup : Popup
 
     private void OnDestroy()
     {
-        if (_incobator != null)
+        if (_incubator != null)
         {
-            _incobator.Ready -= OnItemChange;
-            _incobator.OnSpeedUpChanged -= OnCoinsChange;
+            _incubator.Ready -= OnItemChange;
+            _incubator.OnSpeedUpChanged -= OnCoinsChange;
         }
     }
 
     public void OnClickSpeedUp()
     {
-        if (_incobator != null)
+        if (_incubator != null)
         {
-            _incobator.SpeedUp(OnClickHatch);
+            _incubator.SpeedUp(OnClickHatch);
         }
         else
         {
@@ -101,9 +101,9 @@ public class SlotPopup : Popup
 
     private void Exit()
     {
-        if (_incobator != null && _incobator.OnSpeedUpChanged != null)
+        if (_incubator != null && _incubator.OnSpeedUpChanged != null)
         {
-            _incobator.OnSpeedUpChanged -= OnCoinsChange;
+            _incubator.OnSpeedUpChanged -= OnCoinsChange;
         }
 
         Close();
@@ -118,10 +118,10 @@ public class SlotPopup : Popup
 
     public void OnClickHatch()
     {
-        if (_incobator != null)
+        if (_incubator != null)
         {
-            _incobator.OnSpeedUpChanged -= OnCoinsChange;
-            _incobator.ReadyEgg(() =>
+            _incubator.OnSpeedUpChanged -= OnCoinsChange;
+            _incubator.ReadyEgg(() =>
             {
                 Debug.Log("OnClickHatch");
                 ClearedPlace?.Invoke();
