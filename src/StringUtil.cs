@@ -9,7 +9,7 @@ public static class StringUtil
     /// The first character never gets a separator, so "MachineGun" with " " gives "Machine Gun".
     /// Only ASCII capitals count, and itemName must not be null.
     /// </summary>
-    public static string InsertCharacterBeforeCaps(string itemName, string seperator)
+    public static string InsertCharacterBeforeCaps(string itemName, string separator)
     {
         StringBuilder sb = new StringBuilder();
         int lastSplit = 0;
@@ -18,7 +18,7 @@ public static class StringUtil
             if (UPPERCASE_CHARACTER_SET.Contains(itemName[i]))
             {
                 sb.Append(itemName.Substring(lastSplit, i - lastSplit));
-                sb.Append(seperator);
+                sb.Append(separator);
 
                 lastSplit = i;
             }
