@@ -366,11 +366,11 @@ public class ItemIncubator : MonoBehaviour
         this.IsFree = false;
     }
 
-    private IEnumerator CountDownTime(Action onCompelete)
+    private IEnumerator CountDownTime(Action onComplete)
     {
         if (_hatch == null)
         {
-            onCompelete?.Invoke();
+            onComplete?.Invoke();
             yield break;
         }
         // Seconds fall in _speedDivPay equal steps 0.02 s apart, e.g. 600 seconds over 12 steps of
@@ -385,7 +385,7 @@ public class ItemIncubator : MonoBehaviour
                 _hatch.Seconds -= reduceSeconds;
             }
         }
-        onCompelete?.Invoke();
+        onComplete?.Invoke();
     }
 
     private bool CheckCoins()
