@@ -324,7 +324,6 @@ public class ItemIncubator : MonoBehaviour
         {
             return;
         }
-        var coins = PlayerPrefs.GetInt("Coins");
         var coinsCalculate = CalculateCoinsToUnlock();
         if (CheckCoins() || IsFree)
         {
