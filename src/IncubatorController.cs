@@ -86,7 +86,7 @@ public class IncubatorController : MonoBehaviour
     {
            
         Debug.Log("AddEggToIncubator To " + itemToAdd.Id);
-        var sticker = GetRandomStick((int) type);
+        var sticker = GetRandomSticker((int) type);
         var itemIncubator = GetIncubatorEmpty();
         if (sticker != null && itemIncubator != null)
         {
@@ -206,7 +206,7 @@ public class IncubatorController : MonoBehaviour
     /// first call after the tutorial gives the rarity 4 tutorial sticker once, recorded by
     /// RarityEgg. First throws if no matching tutorial sticker exists.
     /// </summary>
-    private Sticker GetRandomStick(int rarity)
+    private Sticker GetRandomSticker(int rarity)
     {
         Sticker sticker = null;
         Debug.Log("GetRandomStick Rarity = " +  rarity + " Tutorial is on? " + (TutorialManager.Instance != null && TutorialManager.Instance.IsTutorialOn));
