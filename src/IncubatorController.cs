@@ -214,8 +214,7 @@ public class IncubatorController : MonoBehaviour
         if (TutorialManager.Instance != null && TutorialManager.Instance.IsTutorialOn)
         {
             Debug.Log("GetRandomStick Tutorial " + rarity);
-            var tutorialSticker = _tutorialStickers.First(s => s.Rarity == rarity);
-            sticker = tutorialSticker;
+            sticker = _tutorialStickers.First(s => s.Rarity == rarity);
             // The tutorial flag is switched off here once the Tutorial pref is 1, so the next egg
             // leaves the tutorial path.
             if (PlayerPrefs.GetInt("Tutorial") == 1)
@@ -225,8 +224,7 @@ public class IncubatorController : MonoBehaviour
         }
         else if(!rarityEgg)
         {
-            var tutorialSticker = _tutorialStickers.First(s => s.Rarity == 4);
-            sticker = tutorialSticker;
+            sticker = _tutorialStickers.First(s => s.Rarity == 4);
             PlayerPrefs.SetInt("RarityEgg", 1);
         }
         else
