@@ -60,7 +60,7 @@ public class LevelUpPopup : Popup
         }
         else
         {
-            _coinsText.text = GameUtils.ParseNumber((int)prevLevel.CoinsReward);
+            _coinsText.text = GameUtils.ParseNumber(prevLevel.CoinsReward);
             _coinsImage.SetActive(true);
         }
 
@@ -85,7 +85,7 @@ public class LevelUpPopup : Popup
 
         if (Config.Instance != null && Config.Instance.coinsSystem != null && _prevLevel != null)
         {
-            Config.Instance.coinsSystem.BuyCoins((int)_prevLevel.CoinsReward);
+            Config.Instance.coinsSystem.BuyCoins(_prevLevel.CoinsReward);
             Debug.Log("level Coins " + _prevLevel.CoinsReward);
         }
 
