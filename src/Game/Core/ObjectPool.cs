@@ -42,8 +42,8 @@ namespace Game.Core
             List<GameObject> objects = new List<GameObject>();
             // Only active children are returned here. Objects reparented away from this transform
             // are not found and not reclaimed.
-            var _objects = transform.GetComponentsInChildren<PooledObject>();
-            foreach (var o in _objects) {
+            var pooledObjects = transform.GetComponentsInChildren<PooledObject>();
+            foreach (var o in pooledObjects) {
                 if (o.gameObject.activeSelf) {
                     objects.Add(o.gameObject);
                 }
