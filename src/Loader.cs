@@ -40,7 +40,7 @@ public class Loader
 
     public Settings GetSettings()
     {
-        return Resources.Load<Settings>($"Settings");
+        return Resources.Load<Settings>("Settings");
     }
 
     public EnergySettings GetEnergySettings()
