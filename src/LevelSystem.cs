@@ -46,8 +46,8 @@ public class LevelSystem : MonoBehaviour
     {
         if(Level == null)
         {
-            var level1 = PlayerPrefs.GetInt("Level");
-            Debug.Log($"AddXp Level = {level1} Amount =  {amount}");
+            var savedLevel = PlayerPrefs.GetInt("Level");
+            Debug.Log($"AddXp Level = {savedLevel} Amount =  {amount}");
             return;
         }
 
