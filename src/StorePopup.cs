@@ -78,9 +78,9 @@ public class StorePopup : Popup
         if (button.interactable)
         {
             button.interactable = false;
-            foreach (var button1 in _iapButtons)
+            foreach (var iapButton in _iapButtons)
             {
-                button1.interactable = false;
+                iapButton.interactable = false;
             }
 
             StartCoroutine(UnlockButton(10));
