@@ -86,7 +86,7 @@ public class IncubatorController : MonoBehaviour
     {
            
         Debug.Log("AddEggToIncubator To " + itemToAdd.Id);
-        var sticker = GetRandomStick((int) type);
+        var sticker = GetRandomSticker((int) type);
         var itemIncubator = GetIncubatorEmpty();
         if (sticker != null && itemIncubator != null)
         {
@@ -206,7 +206,7 @@ public class IncubatorController : MonoBehaviour
     /// first call after the tutorial gives the rarity 4 tutorial sticker once, recorded by
     /// RarityEgg. First throws if no matching tutorial sticker exists.
     /// </summary>
-    private Sticker GetRandomStick(int rarity)
+    private Sticker GetRandomSticker(int rarity)
     {
         Sticker sticker = null;
         Debug.Log("GetRandomStick Rarity = " +  rarity + " Tutorial is on? " + (TutorialManager.Instance != null && TutorialManager.Instance.IsTutorialOn));
@@ -214,8 +214,7 @@ public class IncubatorController : MonoBehaviour
         if (TutorialManager.Instance != null && TutorialManager.Instance.IsTutorialOn)
         {
             Debug.Log("GetRandomStick Tutorial " + rarity);
-            var tutorialSticker = _tutorialStickers.First(s => s.Rarity == rarity);
-            sticker = tutorialSticker;
+            sticker = _tutorialStickers.First(s => s.Rarity == rarity);
             // The tutorial flag is switched off here once the Tutorial pref is 1, so the next egg
             // leaves the tutorial path.
             if (PlayerPrefs.GetInt("Tutorial") == 1)
@@ -225,8 +224,7 @@ public class IncubatorController : MonoBehaviour
         }
         else if(!rarityEgg)
         {
-            var tutorialSticker = _tutorialStickers.First(s => s.Rarity == 4);
-            sticker = tutorialSticker;
+            sticker = _tutorialStickers.First(s => s.Rarity == 4);
             PlayerPrefs.SetInt("RarityEgg", 1);
         }
         else
