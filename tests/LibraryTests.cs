@@ -17,7 +17,8 @@ using Xunit;
 using static Wire;
 using Object = UnityEngine.Object;
 
-// The studio's libraries (jobs 19 to 23) called as scripts call them, on the engine stand-in.
+// The studio's expression values, player-pref fields, timers, promises, threads, scenes and pools called
+// as scripts call them, on the engine stand-in.
 public class LibraryTests
 {
     // A fresh world booted as the player starts one.

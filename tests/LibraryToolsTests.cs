@@ -20,7 +20,8 @@ using static LibraryTests;
 using static Wire;
 using Object = UnityEngine.Object;
 
-// The studio's libraries (jobs 24 to 28) called as scripts call them, on the engine stand-in.
+// The studio's A-to-B effects, physics and screen helpers, animation components, framework pieces and
+// small utilities called as scripts call them, on the engine stand-in.
 public class LibraryToolsTests
 {
     [Fact]
